@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class GameEntity : GameClass {
+	
+	public string entityName;
+	public CreatureGender gender;
+	public CreatureRace race;
+	public CreatureRole role;
+	public Skeleton skeleton;
+	
+	public Animator animator;
+
+	public bool evil;
+	
+	public WeaponType weaponType;
+	
+	void Awake()
+	{
+		skeleton = gameObject.GetComponent<Skeleton>();
+		if ( animator == null )
+			animator = GetComponent<Animator>();
+		// Subscribes in Awake and again in OnEnable, so an enabled entity can receive Moving more
+		// than once per event; subclasses hook in through OnAwake and Moving.
+		GameManager.gameManager.levelManager.moving+= Moving;
+		OnAwake();
+	}
+
+	void OnEnable()
+	{
+		GameManager.gameManager.levelManager.moving+= Moving;
+	}
+
+	void OnDisable()
+	{
+		GameManager.gameManager.levelManager.moving-= Moving;
+	}
+
+	/// <summary>
+	/// Removes the handler so the level manager does not keep calling a destroyed entity.
+	/// </summary>
+	void OnDestroy()
+	{
+		GameManager.gameManager.levelManager.moving-= Moving;
+	}
+
+	public bool IsEvil()
+	{
+		return evil;
+	}
+
+	public virtual void OnAwake()
+	{
+	}
+
+	public virtual void Moving()
+	{
+	}
+
+	public Skeleton GetSkeleton()
+	{
+		return skeleton;
+	}
+}
