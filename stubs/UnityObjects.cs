@@ -89,9 +89,9 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] componentTypes)
 		{
 			this.name = name;
-			components.Add(new Transform { gameObjectValue = this });
+			components.Add(componentTypes.Contains(typeof(RectTransform)) ? new RectTransform { gameObjectValue = this } : new Transform { gameObjectValue = this });
 			Engine.Register(this);
-			foreach (Type t in componentTypes) AddComponent(t);
+			foreach (Type t in componentTypes) if (t != typeof(RectTransform)) AddComponent(t);
 		}
 
 		internal GameObject(string name, Transform transform)
