@@ -644,6 +644,11 @@ public class CoreUI : UIMaster
         shopMenuButtons.gameObject.SetActive(false);
     }
 
+    public void HideTabs()
+    {
+        HideTabs(null);
+    }
+
     /// <summary>
     /// A null tabToShow hides the whole main area and every tab. HideTab compares by reference, so
     /// only the tab passed in is spared.

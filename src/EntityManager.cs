@@ -36,6 +36,8 @@ public class EntityManager : GameClass {
 
 	private bool frozen;
 
+	private const int towerChance = 10;
+
 	public void Reset(){
 		for(int i = 0 ; i < goodPlayers.Length ; i++){
 			goodPlayers[i].Reset();
@@ -305,6 +307,13 @@ public class EntityManager : GameClass {
 				// schedule on by 100.
 				SaveLastEvent(GetNextEventDistance());
 			}
+		}
+		// While three perks are still locked, one time in towerChance a tower comes instead of a
+		// group, where the group's first enemy would stand.
+		GetPerkManager().CreateRandomList();
+		if(GetPerkManager().GetPerkByOrder(2) != null && UnityEngine.Random.Range(0 , towerChance) == 0){
+			AddTower(new Vector3(InVillainMode() ? -5 : 5 , 0 , 0));
+			return true;
 		}
 		return false;
 	}
@@ -644,7 +653,7 @@ public class EntityManager : GameClass {
 		// Position 0 means the slot is empty, because LateUpdate writes 0 for missing enemies. An
 		// enemy that really stands at x = 0 is therefore not restored.
 		if(xPos != 0){
-			if(type == (int)EntityID.BossEvent){
+			if(type == (int)EnemyID.QuestGiver){
 				// A saved quest giver is restored as a normal enemy while a quest is already
 				// active, so no second quest is offered.
 				if(GetQuestManager().IsQuestActive())

@@ -7,7 +7,7 @@ public class ShopUI : UITab
     public ShopButton shopButton2;
     public Text timeToNextRefresh;
 
-    public void UpdateTime()
+    public override void UpdateTime()
     {
         // The value 30 is passed unchanged to ConvertIntToTime.
         timeToNextRefresh.text = GetGameManager().ConvertIntToTime(GetGameManager().GetTimeToNextRefresh(), 30);

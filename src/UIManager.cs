@@ -91,6 +91,11 @@ public class UIManager : GameClass
         videoUI.expandable.Expand();
     }
 
+    public void ShowNotification(int newNotification)
+    {
+        ShowNotification(newNotification, 0, false);
+    }
+
     public void ShowNotification(int newNotification, double newGoldAmount, bool swappedArmy)
     {
         chatUI.gameObject.SetActive(false);
