@@ -92,7 +92,6 @@ public class GameManager : GameClass {
 	private const int dpsBoostLength = 4 * secondsInHour;
 	private const double dpsBoostMultiplier = 1.5d;
 	private const int itemRefreshTime = secondsInDay;
-	private const int membershipLength = 30;
 	private const int membershipDailyGems = 20;
 
 	//Video rewards
@@ -330,6 +329,7 @@ public class GameManager : GameClass {
 		}
 
 		AdvanceMembership(timeInt);
+		AddAwayTime(timeInt);
 
 		CreditIdleGold(seconds, false);
 	}
@@ -399,6 +399,7 @@ public class GameManager : GameClass {
 		}
 
 		AdvanceMembership(1);
+		AddAwayTime(1);
 
 		GetAchievementManager().CheckAchievements();
 
@@ -525,14 +526,14 @@ public class GameManager : GameClass {
 	}
 
 	/// <summary>
-	/// The army left behind keeps its time, so on its return it is paid for the time away, in a
-	/// notification that TryToShowMessage shows once the swap screen closes.
+	/// The army left behind starts counting its time away, and on its return it is paid for it, in
+	/// a notification that TryToShowMessage shows once the swap screen closes.
 	/// </summary>
 	void SwapArmies()
 	{
 		FinishBossMode();
 		SetKillCount(0);
-		SaveTimeNow(GetArmyName(InVillainMode()) + "LeftTime");
+		GetSaveManager().SaveData(GetArmyName(InVillainMode()) + "AwayTime", 0);
 
 		GetSaveManager().SaveData("SwapCount", GetSaveManager().GetSaveData("SwapCount") + 1);
 		GetSaveManager().SaveData("VillainMode", IsInVillainMode() ? 0 : 1);
@@ -546,7 +547,20 @@ public class GameManager : GameClass {
 		GetUIManager().coreUI.UpdateMenuButtons();
 		GetUIManager().coreUI.SetToDefaultUI();
 
-		CreditIdleGold(GetSecondsSince(GetArmyName(InVillainMode()) + "LeftTime"), true);
+		CreditIdleGold(GetSaveManager().GetSaveData(GetArmyName(InVillainMode()) + "AwayTime"), true);
+	}
+
+	/// <summary>
+	/// Counts the seconds, in play and offline, since the other army was left. Before the first
+	/// swap the other army has not played yet, so it earns nothing.
+	/// </summary>
+	void AddAwayTime(int seconds)
+	{
+		if (GetSaveManager().GetSaveData("SwapCount") > 0)
+		{
+			string key = GetArmyName(!InVillainMode()) + "AwayTime";
+			GetSaveManager().SaveData(key, GetSaveManager().GetSaveData(key) + seconds);
+		}
 	}
 
 	/// <summary>
@@ -743,13 +757,13 @@ public class GameManager : GameClass {
 	}
 
 	/// <summary>
-	/// Starts the boss clock: the time limit plus the boss time bonus, in seconds.
+	/// Starts the boss clock, the time limit plus the boss time bonus in seconds, for the boss that
+	/// SetBossMode announced.
 	/// </summary>
 	public void SetBossFightMode()
 	{
-		if (!bossFightMode)
+		if (bossMode && !bossFightMode)
 		{
-			bossMode = true;
 			bossFightMode = true;
 			bossTimeLeft = bossTimeLimit + (int)GetLevelManager().GetBonus(BonusID.BonusBossTime);
 
@@ -794,12 +808,20 @@ public class GameManager : GameClass {
 
 	/// <summary>
 	/// Out of time: the boss leaves unbeaten and the party steps back, so it has to walk up to the
-	/// boss again. The saved enemy slots are cleared first, so the refresh brings a new group
-	/// instead of restoring the boss's place.
+	/// boss again. The boss is hidden at once, as Destroy waits for the frame's end, and the saved
+	/// enemy slots are cleared, so the refresh brings a new group instead of restoring its place.
 	/// </summary>
 	void BossWins()
 	{
 		FinishBossMode();
+
+		for (int i = 0; i < GetEntityManager().activeEnemies.Count; i++)
+		{
+			if (GetEntityManager().activeEnemies[i].IsBoss())
+			{
+				GetEntityManager().activeEnemies[i].gameObject.SetActive(false);
+			}
+		}
 
 		SetDistance(Mathf.Max(0, GetEntityManager().GetNextBossDistance() - bossRetreatSteps));
 
