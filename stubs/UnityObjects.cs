@@ -133,6 +133,9 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
+			// As Unity does, the components a script requires are added first when missing.
+			foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type);
 			if (c is Transform) throw new InvalidOperationException("A GameObject has one Transform.");
 			c.gameObjectValue = this;
@@ -477,6 +480,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public RequireComponent(Type type) { }
+		public Type m_Type0;
+		public RequireComponent(Type type) { m_Type0 = type; }
 	}
 }

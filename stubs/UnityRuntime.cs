@@ -227,12 +227,16 @@ namespace UnityEngine
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x < 0 || y < 0 || x >= width || y >= height) return;
-			pixels[y * width + x] = color;
+			pixels[y * width + x] = (Color32)color;
 		}
 
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
-		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
+		/// <summary>Stored as 8 bits a channel, so values are clamped to 0..1 as Unity's RGBA32 does.</summary>
+		public void SetPixels(Color[] colors)
+		{
+			for (int i = 0; i < Math.Min(colors.Length, pixels.Length); i++) pixels[i] = (Color32)colors[i];
+		}
 
 		public Color32[] GetPixels32() { return pixels.Select(c => (Color32)c).ToArray(); }
 
