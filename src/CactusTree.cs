@@ -17,8 +17,8 @@ public class CactusTree : PixelAsset {
 	public int minHeight = 20;
 
 	//Custom colors that can be used to change tree colors
-	public Color trunk = new Color(71f/255f, 154f/255f, 33f);
-	public Color shade = new Color(29f, 103f/255f, 65f/255f);
+	public Color trunk = new Color(71f/255f, 154f/255f, 33f/255f);
+	public Color shade = new Color(29f/255f, 103f/255f, 65f/255f);
 	public Color highlight = new Color(165f/255f, 203f/255f, 88f/255f);
 
 	//Customizable variables

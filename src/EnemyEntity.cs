@@ -342,12 +342,12 @@ public class EnemyEntity : GameEntity
         {
             progressBar.UpdateProgressBar((float)tempHealth, (float)GetMaxHealth());
         }
-        // Enemies spawned after the start get 0.75 seconds of invulnerability. Bosses and game
-        // events instead stay indestructible until something else clears the flag.
+        // Enemies spawned after the start get 0.75 seconds of invulnerability. Bosses, game
+        // events and towers instead stay indestructible until something else clears the flag.
         if (!start)
         {
             indestructable = true;
-            if (!IsBoss() && !IsGameEvent())
+            if (!IsBoss() && !IsGameEvent() && GetComponent<TowerEntity>() == null)
             {
                 StartCoroutine(InvunerabilityCooldown());
             }

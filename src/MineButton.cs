@@ -33,8 +33,9 @@ public class MineButton : GameClass
         {
             if (gemMine == true)
             {
-                // Exactly 0 shows "Collect". Any other value is formatted as remaining time.
-                if (GetResearchManager().GetGemMineTime() == 0)
+                // Zero or below (offline time can take it below) shows "Collect". Any other value is
+                // formatted as remaining time.
+                if (GetResearchManager().GetGemMineTime() <= 0)
                 {
                     mineTime.text = "Collect";
                 }
@@ -45,7 +46,7 @@ public class MineButton : GameClass
             }
             else
             {
-                if (GetResearchManager().GetGoldMineTime() == 0)
+                if (GetResearchManager().GetGoldMineTime() <= 0)
                 {
                     mineTime.text = "Collect";
                 }
