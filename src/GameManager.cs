@@ -84,7 +84,8 @@ public class GameManager : GameClass {
 	private const double prestigeGoldBonusPerLevel = 0.25d;
 	private const double prestigeDPSBonusPerLevel = 0.25d;
 	private const int firstBattleDistance = 300;
-	private const int battleDistanceStep = 100;
+	// A boss opens the first place at its distance, so the battle ground moves past the others.
+	private const int battleDistanceStep = 300;
 	private const int resetBattleDistanceCost = 250;
 	private const double baseVictoryBonus = 10d;
 
@@ -92,6 +93,7 @@ public class GameManager : GameClass {
 	private const int dpsBoostLength = 4 * secondsInHour;
 	private const double dpsBoostMultiplier = 1.5d;
 	private const int itemRefreshTime = secondsInDay;
+	private const int membershipLength = 30;
 	private const int membershipDailyGems = 20;
 
 	//Video rewards
@@ -1249,6 +1251,16 @@ public class GameManager : GameClass {
 	public int Get30DayMembershipCount()
 	{
 		return GetSaveManager().GetSaveData("MembershipCount");
+	}
+
+	/// <summary>
+	/// A due time of 0 makes the next second pay the first day's gems, then one day's gems each
+	/// day until the count runs out.
+	/// </summary>
+	public void Start30DayMembership()
+	{
+		GetSaveManager().SaveData("MembershipCount", membershipLength);
+		GetSaveManager().SaveData("MembershipTime", 0);
 	}
 
 	/// <summary>

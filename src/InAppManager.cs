@@ -11,7 +11,6 @@ public class InAppManager : GameClass
 	private const int largeGems = 600;
 	private const int hugeGems = 1500;
 	private const int newPlayerGems = 500;
-	private const int membershipDays = 30;
 
 	public bool purchasing;
 	public bool restoring;
@@ -138,10 +137,7 @@ public class InAppManager : GameClass
 				GetGameManager().AddGems(hugeGems);
 				break;
 			case MTXBundles.membershipID:
-				// A due time of 0 makes the game manager's next second pay the first day's gems,
-				// then one day's gems each day until the count runs out.
-				GetSaveManager().SaveData("MembershipCount", membershipDays);
-				GetSaveManager().SaveData("MembershipTime", 0);
+				GetGameManager().Start30DayMembership();
 				break;
 			case MTXBundles.newPlayerID:
 				PurchaseMTXCharacters();
