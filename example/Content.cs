@@ -8,6 +8,14 @@ public static class Content
 {
 	static Sprite Blank { get { return SceneKit.BlankSprite; } }
 
+	/// <summary>A placeholder sprite of its own, for art that a cheat or curse swaps in.</summary>
+	static Sprite Named(string name)
+	{
+		Sprite s = Sprite.Create(SceneKit.BlankTexture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+		s.name = name;
+		return s;
+	}
+
 	static T M<T>() where T : Component { return (T)SceneKit.Single[typeof(T)]; }
 
 	static Transform Group(string name, Transform parent) { return SceneKit.Holder(name, parent).transform; }
@@ -40,6 +48,7 @@ public static class Content
 		Enemies(prefabs);
 		Scenery(sceneRoot, prefabs, out Background goodMain, out Background evilMain);
 		Locations(Group("Locations", data), prefabs, goodMain, evilMain);
+		Figures(M<LevelManager>());
 		Researches(Group("Research", data), prefabs, sceneRoot);
 		Items(Group("Items", data));
 		Achievements(Group("Achievements", data));
@@ -98,6 +107,8 @@ public static class Content
 		em.goodPlayers = GoodHeroes.Select((h, i) => Hero(prefabs, h.id, h.name, h.cls, h.weapon, h.gender, h.race, i, false, goodUnlocks[i])).ToArray();
 		em.evilPlayers = EvilHeroes.Select((h, i) => Hero(prefabs, h.id, h.name, h.cls, h.weapon, h.gender, h.race, i, true, evilUnlocks[i])).ToArray();
 		em.sheepSkeleton = SceneKit.MakeSkeleton("SheepSkeleton", prefabs);
+		em.sheepSkeleton.head.sprite = Named("SheepHead");
+		em.sheepSkeleton.body.sprite = Named("SheepBody");
 		em.devilSkeleton = SceneKit.MakeSkeleton("DevilSkeleton", prefabs);
 		em.genieSkeleton = SceneKit.MakeSkeleton("GenieSkeleton", prefabs);
 	}
@@ -106,6 +117,8 @@ public static class Content
 	{
 		PlayerEntity p = SceneKit.Make<PlayerEntity>(id.ToString(), prefabs);
 		Body(p);
+		p.skeleton.cheekyTop = Named("CheekyTop");
+		p.skeleton.cheekyBottom = Named("CheekyBottom");
 		p.entityID = id;
 		p.entityName = name;
 		p.playerClass = cls;
@@ -262,7 +275,8 @@ public static class Content
 	}
 
 	// Locations in LocationID order, a boss location every 100 steps; the hermit before the shop it opens.
-	static readonly int[] Distances = { 0, 100, 400, 200, 500, 300, 0, 500 };
+	// The battle ground's distance is the game manager's battle distance, so its own field stays 0.
+	static readonly int[] Distances = { 0, 100, 400, 200, 500, 0, 0, 500 };
 	static readonly string[] GoodPlaces = { "Road", "Barracks", "Prison", "Lab", "Hermit", "Battle Ground", "Castle", "Shop" };
 	static readonly string[] EvilPlaces = { "Dark Road", "Curses Temple", "Dungeon Prison", "Pits", "Dark Hermit", "Battle Ground", "Lair", "Dark Shop" };
 
@@ -287,6 +301,39 @@ public static class Content
 			l.locationClip = new AudioClip { name = id + "Music" };
 			return l;
 		}).ToArray();
+	}
+
+	// The places' own scenery: soldiers, prisoners and the temple show research levels; prisons hold the cages.
+	static void Figures(LevelManager lm)
+	{
+		Transform barracks = lm.FindLocationById(LocationID.GoodBarracks).locationBackground.transform;
+		Crew(barracks, ResearchID.GoodArmyArchers, 5, false);
+		Crew(barracks, ResearchID.GoodArmyPotioneers, 5, false);
+		Crew(barracks, ResearchID.GoodArmyCatapulteers, 5, false);
+		Transform pits = lm.FindLocationById(LocationID.EvilPit).locationBackground.transform;
+		Crew(pits, ResearchID.EvilPitsMineGold, 5, false);
+		Crew(pits, ResearchID.EvilPitsMineSpeed, 2, true);
+		Temple temple = SceneKit.Make<Temple>("Temple", lm.FindLocationById(LocationID.EvilCurses).locationBackground.transform);
+		Transform[] Stack(int n) { return Enumerable.Range(0, 9).Select(i => Art("Block" + n + "_" + i, temple.transform).transform).ToArray(); }
+		temple.stack1 = Stack(1); temple.curse1 = Art("Curse1", temple.transform).transform;
+		temple.stack2 = Stack(2); temple.curse2 = Art("Curse2", temple.transform).transform;
+		temple.stack3 = Stack(3); temple.curse3 = Art("Curse3", temple.transform).transform;
+		foreach (LocationID prison in new[] { LocationID.GoodPrison, LocationID.EvilPrison })
+			for (int i = 0; i < 2; i++)
+			{
+				Cage cage = SceneKit.Make<Cage>(i == 0 ? "Cage" : "PremiumCage", lm.FindLocationById(prison).locationBackground.transform);
+				cage.holder = Group("Holder", cage.transform);
+				cage.prisoner = SceneKit.MakeSkeleton("Prisoner", cage.holder);
+				cage.purchasableCage = i == 1;
+			}
+	}
+
+	static void Crew(Transform parent, ResearchID id, int n, bool whenUnlocked)
+	{
+		ResearchCharacterController crew = SceneKit.Make<ResearchCharacterController>(id + "Crew", parent);
+		crew.researchID = id;
+		crew.checkForUnlockInstead = whenUnlocked;
+		crew.characters = Enumerable.Range(0, n).Select(i => (Transform)SceneKit.MakeSkeleton(id + "Figure" + i, crew.transform).transform).ToArray();
 	}
 
 	// Research and spells; cost, effect and time arrays share one length.
@@ -445,8 +492,9 @@ public static class Content
 			Trinket(parent, ItemID.SkullTotem, "Skull Totem", "+1 skull from each boss.", ItemRarity.Rare, BonusID.BonusStaticBossPoints, 1),
 			Trinket(parent, ItemID.GoblinBanner, "Goblin Banner", "+25% goblin damage.", ItemRarity.Common, BonusID.BonusGoblinDamage, 25),
 			Trinket(parent, ItemID.PoisonRare, "Poison Vial", "+50% poison damage.", ItemRarity.Rare, BonusID.BonusPoisonDamage, 50),
-			Trinket(parent, ItemID.WarMask, "War Mask", "+10% DPS.", ItemRarity.Epic, BonusID.BonusDPS, 10),
+			Trinket(parent, ItemID.WarMask, "War Mask", "+10% DPS for both armies.", ItemRarity.Epic, BonusID.BonusDPS, 10),
 		};
+		evil[3].affectsBoth = true;
 		Item[] goodWins =
 		{
 			Win(parent, ItemID.WinsFireball, "Fire Orb", "+50% fire ball damage.", 1, BonusID.BonusFireball, 50),
@@ -569,9 +617,9 @@ public static class Content
 			c.skeleton = id == CheatID.CheatSheep ? M<EntityManager>().sheepSkeleton : null;
 			return c;
 		}).ToArray();
-		cm.lightsabers = new[] { Blank, Blank, Blank };
-		cm.furries = new[] { Blank, Blank, Blank };
-		cm.crown = Blank;
+		cm.lightsabers = new[] { Named("Lightsaber1"), Named("Lightsaber2"), Named("Lightsaber3") };
+		cm.furries = new[] { Named("Animal1"), Named("Animal2"), Named("Animal3") };
+		cm.crown = Named("Crown");
 	}
 
 	// Perks in PerkID order.

@@ -23,25 +23,32 @@ public static class Host
 
 	public static void Wait(float seconds) { Engine.Run(seconds); }
 
-	/// <summary>The component named by its type or by its object's name, active ones first.</summary>
-	public static Component Find(string target)
+	/// <summary>The component named by its type or by its object's name, active ones first (with a method: one that has it).</summary>
+	public static Component Find(string target, string method = null, int args = 0)
 	{
 		IEnumerable<Component> all = Engine.Objects.SelectMany(o => o.GetComponents<Component>());
 		return all.Where(c => c.GetType().Name == target || c.gameObject.name == target && c is MonoBehaviour)
+			.Where(c => method == null || c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Any(x => x.Name == method && x.GetParameters().Length == args))
 			.OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
 	}
 
 	/// <summary>Calls the public method that the button would call on its scene object.</summary>
 	public static object Press(string target, string method, params string[] args)
 	{
-		Component c = Find(target);
+		Component c = Find(target, method, args.Length) ?? Find(target);
 		if (c == null) throw new ArgumentException("No scene object " + target);
 		MethodInfo m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 		if (m == null) throw new ArgumentException(target + " has no button method " + method + " taking " + args.Length);
 		object[] values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
 		string scene = Engine.ActiveScene;
-		object result = m.Invoke(c, values);
+		// A method that a scene button is wired to goes through that button, which a player cannot press while it is off.
+		Button button = args.Length == 0 ? Engine.Objects.SelectMany(o => o.GetComponents<Button>())
+			.FirstOrDefault(b => b.onClick.Any(a => a.Target == c && a.Method.Name == m.Name && a.Method.DeclaringType == m.DeclaringType)) : null;
+		object result = null;
+		if (button == null) result = m.Invoke(c, values);
+		else if (button.interactable && button.isActiveAndEnabled) button.Press();
+		else result = "not pressed: " + target + " cannot be pressed now";
 		Engine.Step();
 		if (Engine.ActiveScene != scene) Engine.Step();
 		return result;

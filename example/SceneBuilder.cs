@@ -81,7 +81,58 @@ public static class SceneBuilder
 		{
 			button.researchTime.transform.SetParent(button.researchTimeHolder, false);
 			button.researchTimeTitle.transform.SetParent(button.researchTimeHolder, false);
+			button.researchSpeedCost.transform.SetParent(button.speedPanel, false);
 		}
+		foreach (CheatButton button in Engine.Objects.SelectMany(o => o.GetComponents<CheatButton>()))
+			button.cheatCost.transform.SetParent(button.cheatHolder, false);
+		NotificationUI note = (NotificationUI)SceneKit.Single[typeof(NotificationUI)];
+		note.generalText.transform.SetParent(note.generalPanel, false);
+		foreach (Text text in new[] { note.membershipMainText, note.membershipDaysText, note.membershipGemsText }) text.transform.SetParent(note.membershipPanel, false);
+		foreach (Component c in new Component[] { note.questText, note.questReward, note.questEnemyIcon }) c.transform.SetParent(note.questPanel, false);
+		foreach (Component c in new Component[] { note.swapArmiesText, note.swapArmiesBonus, note.swapArmiesIcon }) c.transform.SetParent(note.swapArmiesPanel, false);
+		foreach (Component c in new Component[] { note.offlineGold, note.offlineGoldAmountText }) c.transform.SetParent(note.offlineGoldPanel, false);
+		foreach (Component c in new Component[] { note.itemNameText, note.itemDescText, note.itemTypeText, note.itemRarityText, note.itemSprite }) c.transform.SetParent(note.itemPanel, false);
+		foreach (Component c in new Component[] { note.gemPanelText, note.gemPanelCost }) c.transform.SetParent(note.gemPanel, false);
+		foreach (Component c in new Component[] { note.unlockHeroName, note.unlockHeroCost, note.unlockHeroDesc, note.unlockHeroClass, note.unlockHeroIcon }) c.transform.SetParent(note.unlockHeroPanel, false);
+		CoreUI core = (CoreUI)SceneKit.Single[typeof(CoreUI)];
+		core.questIcon.transform.SetParent(core.questPanel, false);
+		core.questTarget.transform.SetParent(core.questPanel, false);
+		core.spell1Image.transform.SetParent(core.spell1.transform, false); core.spell1Cooldown.transform.SetParent(core.spell1.transform, false);
+		core.spell2Image.transform.SetParent(core.spell2.transform, false); core.spell2Cooldown.transform.SetParent(core.spell2.transform, false);
+		core.spell3Image.transform.SetParent(core.spell3.transform, false); core.spell3Cooldown.transform.SetParent(core.spell3.transform, false);
+		// The boss panel is the object that expands in, holding the boss's name, time, health and icon.
+		UnityEngine.Object.Destroy(core.boss.gameObject);
+		core.boss = core.bossExpandable.transform;
+		foreach (Component c in new Component[] { core.bossName, core.bossTime, core.bossHealth, core.bossIcon }) c.transform.SetParent(core.boss, false);
+		core.bossHealth.barlength = 300f;
+		Tab<TravelUI>("Travel", false, false);
+		Tab<HomeUI>("Home", false, true);
+		Tab<MineClaimUI>("Mines", false, false);
+		Tab<UnlockCharacterUI>("Prison", true, false);
+		Tab<CheatUI>("Hermit", true, false);
+		SceneKit.Make<Text>("noItemsText", ((ItemUI)SceneKit.Single[typeof(ItemUI)]).emptyText).text = "You don't own any items yet.";
+
+		// Art that tells its states apart: the options' on and off icons, each side's transition pictures.
+		Sprite Icon(string name) { Sprite s = Sprite.Create(SceneKit.BlankTexture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
+		Texture2D[] Pictures(string name, int n) { return Enumerable.Range(1, n).Select(i => new Texture2D(4, 4) { name = name + i }).ToArray(); }
+		OptionsUI options = (OptionsUI)SceneKit.Single[typeof(OptionsUI)];
+		options.soundOn = Icon("SoundOn"); options.soundOff = Icon("SoundOff"); options.musicOn = Icon("MusicOn"); options.musicOff = Icon("MusicOff");
+		Transitioner transitioner = (Transitioner)SceneKit.Single[typeof(Transitioner)];
+		transitioner.goodTextures = Pictures("GoodPicture", 3);
+		transitioner.evilTextures = Pictures("EvilPicture", 3);
+		transitioner.battleTexture = Pictures("BattlePicture", 1)[0];
+		transitioner.WipeTextures = Pictures("WipeMask", 4);
+		// The screen stays covered a moment, so a trip changes the place out of sight one second in.
+		transitioner.FadeScreen.InConfig.Delay = transitioner.WipeScreen.InConfig.Delay = 0.75f;
+	}
+
+	/// <summary>A tab's title and the currency it shows, as the inspector sets them.</summary>
+	static void Tab<T>(string name, bool gems, bool bossPoints) where T : UITab
+	{
+		UITab tab = (UITab)SceneKit.Single[typeof(T)];
+		tab.tabName = name;
+		tab.showGems = gems;
+		tab.showBossPoints = bossPoints;
 	}
 
 	static TravelButton[] TravelButtons(Transform map, Func<LocationID, bool> side)
@@ -91,6 +142,7 @@ public static class SceneBuilder
 			TravelButton button = SceneKit.Make<TravelButton>(id.ToString(), map);
 			button.locationID = id;
 			SceneKit.Fill(button);
+			button.locationButton.onClick.Add(button.Travel);
 			return button;
 		}).ToArray();
 	}
