@@ -110,6 +110,15 @@ public static class SceneBuilder
 		Tab<MineClaimUI>("Mines", false, false);
 		Tab<UnlockCharacterUI>("Prison", true, false);
 		Tab<CheatUI>("Hermit", true, false);
+		Tab<GemUI>("Powers", true, false);
+		Tab<AchievementsUI>("Achievements", true, false);
+		Tab<OptionsUI>("Options", false, false);
+		Tab<ItemUI>("Items", false, false);
+		Tab<ShopUI>("Shop", false, false);
+		Tab<PrestigeUI>("Castle", false, false);
+		Tab<BattleUI>("Battle", false, true);
+		core.newPlayerDealText.transform.SetParent(core.newPlayerDealButton.transform, false);
+		core.dpsBoostTime.transform.SetParent(core.dpsBoostButton.transform, false);
 		SceneKit.Make<Text>("noItemsText", ((ItemUI)SceneKit.Single[typeof(ItemUI)]).emptyText).text = "You don't own any items yet.";
 
 		// Art that tells its states apart: the options' on and off icons, each side's transition pictures.
