@@ -233,8 +233,7 @@ public class ItemManager : GameClass {
 		if(InVillainMode()){
 			allItems = evilAllItems;
 		}
-		// The loop bound is Length-1, so the last item in the list is never counted.
-		for (int i=0; i<allItems.Length-1; i++) {
+		for (int i=0; i<allItems.Length; i++) {
 			if(allItems[i].IsOwned(InVillainMode())){
 				ownedItems.Add(allItems[i]);
 			}

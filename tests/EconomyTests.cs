@@ -172,6 +172,19 @@ public class EconomyTests : GameTest
 	}
 
 	[Fact]
+	public void OwningOnlyTheLastItemOfTheListStillListsIt()
+	{
+		StartGame();
+		Item last = Game.itemManager.goodAllItems[Game.itemManager.goodAllItems.Length - 1];
+		last.Unlock(false);
+		Host.Press("CoreUI", "PressItemTab");
+		ItemUI tab = Get<ItemUI>();
+		Assert.False(tab.emptyText.gameObject.activeInHierarchy);
+		Assert.Equal(last.itemName, tab.itemButton1.itemName.text);
+		Assert.Empty(Debug.Errors);
+	}
+
+	[Fact]
 	public void ItemBonusesCountForTheirOwnSideUnlessTheyAffectBoth()
 	{
 		StartGame();
