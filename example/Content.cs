@@ -438,7 +438,8 @@ public static class Content
 		r.researchTime = timed ? effect.Select((e, i) => 60 * (i + 1)).ToArray() : new int[0];
 		r.unlockResearchTime = timed ? 60 : 0;
 		r.linkedResearch = new Research[0];
-		r.achievementID = Ach(200 + (int)id);
+		// A single level is only unlocked, never levelled up, and only level-ups complete "max out" achievements.
+		r.achievementID = r.cost.Length > 1 ? Ach(200 + (int)id) : AchievementID.None;
 		return r;
 	}
 
@@ -576,7 +577,7 @@ public static class Content
 			list.Put(Goal(parent, p.levelAchievement, AchievementType.AchievementCharacterLevels, new double[] { 10, 25, 50, 100 }, new[] { 5, 10, 15, 20 })).entityID = p.entityID;
 		foreach (Research r in spells)
 			list.Put(Goal(parent, r.achievementID, AchievementType.AchievementSpell, new double[] { r.cost.Length - 1 }, new[] { 10 })).researchID = r.researchID;
-		foreach (Research r in research)
+		foreach (Research r in research.Where(r => r.achievementID != AchievementID.None))
 			list.Put(Goal(parent, r.achievementID, AchievementType.AchievementResearch, new double[] { r.cost.Length - 1 }, new[] { 10 })).researchID = r.researchID;
 		foreach (Location l in locations.Where(l => l.achievementID != AchievementID.None))
 			list.Put(Goal(parent, l.achievementID, AchievementType.AchievementLocation, new double[] { 1 }, new[] { 5 })).locationID = l.locationID;

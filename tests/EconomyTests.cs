@@ -258,9 +258,10 @@ public class EconomyTests : GameTest
 		// The castle, open from the start, is the other one to claim; then the button stops pulsing.
 		Assert.Equal(1, am.GetNumberOfUnclaimedAchievements());
 		Host.Press("CoreUI", "ChangePageNumber", "100");
-		Assert.Equal("Unlock Castle.", Get<AchievementsUI>().achievementButton2.achievementDesc.text);
+		AchievementsUI tab = Get<AchievementsUI>();
+		AchievementButton castle = new[] { tab.achievementButton1, tab.achievementButton2, tab.achievementButton3 }.Single(b => b.achievementDesc.text == "Unlock Castle.");
 		Assert.True(Core.achieveButtonExpand.constantlyExpandingPrivate);
-		Host.Press("achievementButton2", "PressButton");
+		Host.Press(castle.gameObject.name, "PressButton");
 		Assert.Equal(10, Game.GetGems());
 		Assert.Equal(0, am.GetNumberOfUnclaimedAchievements());
 		Assert.False(Core.achieveButtonExpand.constantlyExpandingPrivate);
