@@ -1177,25 +1177,31 @@ public class GameManager : GameClass {
 	/// </summary>
 	public void ShowVidForDPSBoost()
 	{
+		PlayRewardedVideo(StartDPSBoost);
+	}
+
+	/// <summary>
+	/// Plays a rewarded video and rewards a finished one; the golden devil rewards without it.
+	/// </summary>
+	void PlayRewardedVideo(System.Action reward)
+	{
 		GetFlurryManager().LogStartedWatchingAdvert();
 
 		if (IsGoldDoubled())
 		{
-			StartDPSBoost();
+			reward();
 		}
 		else if (Advertisement.IsReady(rewardedVideoPlacement))
 		{
 			ShowOptions options = new ShowOptions();
-			options.resultCallback = DPSBoostVideoResult;
+			options.resultCallback = result =>
+			{
+				if (result == ShowResult.Finished)
+				{
+					reward();
+				}
+			};
 			Advertisement.Show(rewardedVideoPlacement, options);
-		}
-	}
-
-	void DPSBoostVideoResult(ShowResult result)
-	{
-		if (result == ShowResult.Finished)
-		{
-			StartDPSBoost();
 		}
 	}
 
@@ -1353,26 +1359,7 @@ public class GameManager : GameClass {
 			return;
 		}
 
-		GetFlurryManager().LogStartedWatchingAdvert();
-
-		if (IsGoldDoubled())
-		{
-			VideoWatched();
-		}
-		else if (Advertisement.IsReady(rewardedVideoPlacement))
-		{
-			ShowOptions options = new ShowOptions();
-			options.resultCallback = RewardVideoResult;
-			Advertisement.Show(rewardedVideoPlacement, options);
-		}
-	}
-
-	void RewardVideoResult(ShowResult result)
-	{
-		if (result == ShowResult.Finished)
-		{
-			VideoWatched();
-		}
+		PlayRewardedVideo(VideoWatched);
 	}
 
 	void VideoWatched()
