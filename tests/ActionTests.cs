@@ -8,7 +8,6 @@ using Xunit;
 
 public class ActionTests : GameTest
 {
-	static GameManager Game { get { return GameManager.gameManager; } }
 	static EntityManager Entities { get { return Game.entityManager; } }
 	static bool Shown(UIMaster ui) { return ui.mainPanel.gameObject.activeInHierarchy; }
 

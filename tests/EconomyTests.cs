@@ -5,7 +5,6 @@ using Xunit;
 
 public class EconomyTests : GameTest
 {
-	static GameManager Game { get { return GameManager.gameManager; } }
 	static ItemManager Items { get { return Game.itemManager; } }
 	static NotificationUI Note { get { return Game.uiManager.notificationUI; } }
 	static CoreUI Core { get { return Game.uiManager.coreUI; } }
@@ -14,12 +13,10 @@ public class EconomyTests : GameTest
 
 	static Item ItemById(ItemID id, bool evil) { return (evil ? Items.evilAllItems : Items.goodAllItems).First(i => i.itemID == id); }
 
-	static void TravelTo(LocationID id)
+	static void UnlockAndTravelTo(LocationID id)
 	{
 		Game.levelManager.FindLocationById(id).UnlockLocation();
-		Host.Press("CoreUI", "PressTravelTab");
-		Host.Press(id.ToString(), "Travel");
-		Host.Wait(2.1f);
+		TravelTo(id);
 	}
 
 	/// <summary>Pays whatever the slot's item costs, in its own currency.</summary>
@@ -35,7 +32,7 @@ public class EconomyTests : GameTest
 	public void ShopSellsTheDaysItemAndPotionRefreshesForTenGemsAndByItsTimer()
 	{
 		StartGame();
-		TravelTo(LocationID.GoodShop);
+		UnlockAndTravelTo(LocationID.GoodShop);
 		ShopUI shop = Get<ShopUI>();
 		Assert.Equal(shop, Core.activeTab);
 
@@ -99,7 +96,7 @@ public class EconomyTests : GameTest
 	public void ShopPurchaseWithoutTheMoneyAndRefreshWithoutGemsShowTheirNotificationsAndChangeNothing()
 	{
 		StartGame();
-		TravelTo(LocationID.GoodShop);
+		UnlockAndTravelTo(LocationID.GoodShop);
 		ShopUI shop = Get<ShopUI>();
 		Item potion = Items.GetItemOfTheDay(true);
 
@@ -387,7 +384,7 @@ public class EconomyTests : GameTest
 		Game.AddUnearnedBossPoints(10, false);
 		Game.AddUnearnedBossPoints(4, true);
 		Game.SetDistance(Game.GetBattleDistance());
-		TravelTo(LocationID.GoodBattle);
+		UnlockAndTravelTo(LocationID.GoodBattle);
 
 		BattleUI battle = Get<BattleUI>();
 		Assert.Equal(battle, Core.activeTab);

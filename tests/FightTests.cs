@@ -5,7 +5,6 @@ using Xunit;
 
 public class FightTests : GameTest
 {
-	static GameManager Game { get { return GameManager.gameManager; } }
 	static EntityManager Entities { get { return Game.entityManager; } }
 
 	static string TextOf(string name)

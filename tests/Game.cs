@@ -27,5 +27,15 @@ public abstract class GameTest : IDisposable
 
 	protected static T Get<T>() where T : Component { return (T)Host.Find(typeof(T).Name); }
 
+	protected static GameManager Game { get { return GameManager.gameManager; } }
+
+	/// <summary>Opens the Travel tab, presses the place and waits out the transition.</summary>
+	protected static void TravelTo(LocationID id)
+	{
+		Host.Press("CoreUI", "PressTravelTab");
+		Host.Press(id.ToString(), "Travel");
+		Host.Wait(2.2f);
+	}
+
 	public void Dispose() { File.Delete(SaveFile); }
 }

@@ -5,7 +5,6 @@ using Xunit;
 /// <summary>The places beyond the road: travel, research, mines, prison and hermit.</summary>
 public class PlaceTests : GameTest
 {
-	static GameManager Game { get { return GameManager.gameManager; } }
 
 	static LevelManager Level { get { return Get<LevelManager>(); } }
 
@@ -15,13 +14,6 @@ public class PlaceTests : GameTest
 	}
 
 	/// <summary>Opens the Travel tab and presses the place, then lets the transition finish.</summary>
-	static void TravelTo(LocationID id)
-	{
-		Host.Press("CoreUI", "PressTravelTab");
-		Host.Press(id.ToString(), "Travel");
-		Host.Wait(2.2f);
-	}
-
 	static void Unlock(LocationID id) { Level.FindLocationById(id).UnlockLocation(); }
 
 	[Fact]

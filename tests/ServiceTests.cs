@@ -9,7 +9,6 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
-	static GameManager Game { get { return GameManager.gameManager; } }
 
 	// 21. Options: sound and music toggle with their icons and stay so across a start; the golden
 	// devil shows its price, then "Owned".
@@ -450,13 +449,6 @@ public class ServiceTests : GameTest
 		return transitioner.WipeScreen.Progress > 0 ? transitioner.WipeScreen : (TransitionBase)transitioner.FadeScreen;
 	}
 
-	static void Trip(LocationID place)
-	{
-		Host.Press("CoreUI", "PressTravelTab");
-		Host.Press(place.ToString(), "Travel");
-		Host.Wait(2.1f);
-	}
-
 	// 26. A trip plays a wipe with a picture of the side, the place changing behind it; gem
 	// spending and purchases are logged; an interstitial is asked for after some trips away, never
 	// once gold is doubled.
@@ -483,8 +475,8 @@ public class ServiceTests : GameTest
 		int trips = 1;
 		while (ChartboostAndroid.RequestedInterstitials.Count == 0 && trips < 12)
 		{
-			Trip(LocationID.GoodMain);
-			Trip(LocationID.GoodHome);
+			TravelTo(LocationID.GoodMain);
+			TravelTo(LocationID.GoodHome);
 			trips++;
 		}
 		Assert.Equal(new[] { "MainGame" }, ChartboostAndroid.RequestedInterstitials);
@@ -503,8 +495,8 @@ public class ServiceTests : GameTest
 		AppStore.AnswerPaid(true);
 		Host.Press("InAppManager", "BuyGoldenDevil");
 		level.SetAdCounter(10);
-		Trip(LocationID.EvilMain);
-		Trip(LocationID.EvilHome);
+		TravelTo(LocationID.EvilMain);
+		TravelTo(LocationID.EvilHome);
 		Assert.Single(ChartboostAndroid.RequestedInterstitials);
 		Assert.Equal(10, level.GetAdCounter());
 		Assert.Equal(new[] { "GemSwapArmies", "PurchaseStarted_1", "PurchaseCompleted_1" }, FlurryAnalytics.LoggedEvents.Where(e => !e.StartsWith("Tutorial")));
@@ -521,7 +513,7 @@ public class ServiceTests : GameTest
 		Game.SetDistance(300);
 		Engine.Quit();
 		StartGame();
-		Trip(LocationID.GoodBattle);
+		TravelTo(LocationID.GoodBattle);
 		Host.Press("LevelManager", "ShowBattleConfirm");
 		Host.Press("NotificationUI", "PressYesButton");
 		LevelManager level = Get<LevelManager>();
