@@ -57,11 +57,12 @@ public static class SceneKit
 		if (type == typeof(Transform) || type == typeof(RectTransform)) return go.transform;
 		if (typeof(Selectable).IsAssignableFrom(type)) go.AddComponent<Image>();
 		Component c = go.AddComponent(type);
-		if (typeof(UIMaster).IsAssignableFrom(type) || typeof(UITab).IsAssignableFrom(type) || type.Name.EndsWith("Manager")) Single[type] = c;
+		// Tabs are made by Fill inside the core panel; the other tabs and panels find them by type.
+		if (typeof(UITab).IsAssignableFrom(type)) Single[type] = c;
 		return c;
 	}
 
-	/// <summary>Makes and registers a manager or panel, then fills its references.</summary>
+	/// <summary>Makes a manager or panel and registers it for references by type.</summary>
 	public static T Place<T>(string name, Transform parent) where T : Component
 	{
 		T c = Make<T>(name, parent);
