@@ -239,6 +239,10 @@ public class GameManager : GameClass {
 
 	public void RefreshGame()
 	{
+		// A refresh destroys every enemy, a boss too, so its mode and clock end with it; its
+		// distance is still ahead, so it comes again on the road.
+		FinishBossMode();
+
 		if (refreshGame != null)
 		{
 			refreshGame();
