@@ -24,6 +24,8 @@ namespace UnityEngine
 		static string sceneToLoad;
 		static AsyncOperation loadOperation;
 		static int suspended;
+		// Simulated time in double, as Unity keeps it, so per-second timers stay exact however long the game runs.
+		static double clock;
 
 		/// <summary>Simulated seconds a frame lasts (Time.deltaTime).</summary>
 		public static float FrameTime = 0.05f;
@@ -55,6 +57,7 @@ namespace UnityEngine
 			loadOperation = null;
 			suspended = 0;
 			ActiveScene = null;
+			clock = 0d;
 			Time.time = 0f;
 			Time.frameCount = 0;
 			Time.deltaTime = FrameTime;
@@ -96,7 +99,8 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.deltaTime = FrameTime;
-			Time.time += FrameTime;
+			clock += FrameTime;
+			Time.time = (float)clock;
 			Time.frameCount++;
 			RunStarts();
 			Physics2D.Step();
@@ -325,7 +329,7 @@ namespace UnityEngine
 				}
 				object current = top.Current;
 				if (current is IEnumerator nested) { c.stack.Push(nested); continue; }
-				c.waitingOn = current is WaitForSeconds wait ? (object)(Time.time + wait.seconds) : current;
+				c.waitingOn = current is WaitForSeconds wait ? (object)(clock + wait.seconds) : current;
 				return;
 			}
 		}
@@ -347,7 +351,7 @@ namespace UnityEngine
 				bool ready;
 				if (w is WaitForEndOfFrame) ready = endOfFrame;
 				else if (endOfFrame) ready = false;
-				else if (w is float until) ready = Time.time >= until - 0.0001f;
+				else if (w is double until) ready = clock >= until - 0.0001d;
 				else if (w is Coroutine other) ready = other.finished;
 				else if (w is AsyncOperation op) ready = op.isDone;
 				else ready = true;
