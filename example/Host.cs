@@ -41,17 +41,40 @@ public static class Host
 			.FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
 		if (m == null) throw new ArgumentException(target + " has no button method " + method + " taking " + args.Length);
 		object[] values = m.GetParameters().Select((p, i) => Parse(args[i], p.ParameterType)).ToArray();
+		// A method that scene buttons are wired to goes through one of them, which a player cannot press while it is hidden or off.
+		List<Button> buttons = SceneKit.Wired.Where(w => w.target == c && w.method.Name == m.Name && w.method.DeclaringType == m.DeclaringType
+			&& w.args.Select(a => Convert.ToString(a, CultureInfo.InvariantCulture)).SequenceEqual(args)).Select(w => w.button).ToList();
+		if (buttons.Count > 0) return Click(buttons.FirstOrDefault(Pressable) ?? buttons[0], target);
 		string scene = Engine.ActiveScene;
-		// A method that a scene button is wired to goes through that button, which a player cannot press while it is off.
-		Button button = args.Length == 0 ? Engine.Objects.SelectMany(o => o.GetComponents<Button>())
-			.FirstOrDefault(b => b.onClick.Any(a => a.Target == c && a.Method.Name == m.Name && a.Method.DeclaringType == m.DeclaringType)) : null;
-		object result = null;
-		if (button == null) result = m.Invoke(c, values);
-		else if (button.interactable && button.isActiveAndEnabled) button.Press();
-		else result = "not pressed: " + target + " cannot be pressed now";
+		object result = m.Invoke(c, values);
+		Next(scene);
+		return result;
+	}
+
+	/// <summary>Presses the scene button on the object of that name, as a player would.</summary>
+	public static object PressButton(string name)
+	{
+		Button button = Engine.Objects.Where(o => o.name == name).Select(o => o.GetComponent<Button>()).Where(b => b != null).OrderByDescending(Pressable).FirstOrDefault();
+		if (button == null) throw new ArgumentException("No button " + name);
+		return Click(button, name);
+	}
+
+	static bool Pressable(Button button) { return button.interactable && button.isActiveAndEnabled; }
+
+	static object Click(Button button, string name)
+	{
+		if (!Pressable(button)) return "not pressed: " + name + " cannot be pressed now";
+		string scene = Engine.ActiveScene;
+		button.Press();
+		Next(scene);
+		return null;
+	}
+
+	/// <summary>The frame after a press, and the next one when the press loaded a scene.</summary>
+	static void Next(string scene)
+	{
 		Engine.Step();
 		if (Engine.ActiveScene != scene) Engine.Step();
-		return result;
 	}
 
 	static object Parse(string text, Type type)
@@ -95,7 +118,8 @@ public static class Host
 				case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 				case "tap": for (int i = 0; i < (words.Length > 1 ? int.Parse(words[1]) : 1); i++) Tap(); break;
 				case "press":
-					object result = Press(words[1], words.Length > 2 ? words[2] : "LoadLevel", words.Skip(3).ToArray());
+					object result = words.Length == 2 && Engine.Objects.Any(o => o.name == words[1] && o.GetComponent<Button>() != null) ? PressButton(words[1])
+						: Press(words[1], words.Length > 2 ? words[2] : "LoadLevel", words.Skip(3).ToArray());
 					if (result != null) output.WriteLine(result);
 					break;
 				case "show": output.Write(Screen()); break;

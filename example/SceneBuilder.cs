@@ -20,6 +20,7 @@ public static class SceneBuilder
 		Transform canvas = SceneKit.Holder("Canvas", null).transform;
 		Loading loading = SceneKit.Make<Loading>("Loading", canvas);
 		SceneKit.Fill(loading);
+		SceneKit.Wire(loading.loadingButton, loading, "LoadLevel");
 		loading.loadingText.text = "Tap to start";
 	}
 
@@ -62,7 +63,7 @@ public static class SceneBuilder
 
 		Button tapButton = SceneKit.Make<Button>("TapButton", canvas);
 		tapButton.tag = "TapButton";
-		tapButton.onClick.Add(((EntityManager)SceneKit.Single[typeof(EntityManager)]).MainPlayerTap);
+		SceneKit.Wire(tapButton, SceneKit.Single[typeof(EntityManager)], "MainPlayerTap");
 
 		Transform prefabs = SceneKit.Holder("Prefabs", null, false).transform;
 		CriticalText critical = SceneKit.Make<CriticalText>("CriticalText", prefabs);
@@ -95,6 +96,14 @@ public static class SceneBuilder
 		foreach (Component c in new Component[] { note.gemPanelText, note.gemPanelCost }) c.transform.SetParent(note.gemPanel, false);
 		foreach (Component c in new Component[] { note.unlockHeroName, note.unlockHeroCost, note.unlockHeroDesc, note.unlockHeroClass, note.unlockHeroIcon }) c.transform.SetParent(note.unlockHeroPanel, false);
 		CoreUI core = (CoreUI)SceneKit.Single[typeof(CoreUI)];
+		// The kill counter lives in the holder that the kill target swaps out; it and the distance sit on top.
+		core.killCountTarget.transform.SetParent(core.swapHolder, false);
+		foreach (Component c in new Component[] { core.swapHolder, core.swapText, core.distanceText }) c.transform.SetParent(core.top, false);
+		SceneKit.Make<Text>("beatenByBossText", note.beatenByBossPanel).text = "The boss was too strong! Grow stronger and face it again.";
+		MTXUI store = (MTXUI)SceneKit.Single[typeof(MTXUI)];
+		foreach (Component c in new Component[] { store.gemMembershipText, store.membershipButton }) c.transform.SetParent(store.membershipPanel, false);
+		foreach (Component c in new Component[] { store.goldDevilText, store.goldDevilButton, store.devilIcon }) c.transform.SetParent(store.goldDevilPanel, false);
+		foreach (Component c in new Component[] { store.newPlayerText, store.newPlayerButton, store.newPlayerDealTime, store.evilIcon, store.goodIcon }) c.transform.SetParent(store.newPlayerDealPanel, false);
 		core.questIcon.transform.SetParent(core.questPanel, false);
 		core.questTarget.transform.SetParent(core.questPanel, false);
 		core.spell1Image.transform.SetParent(core.spell1.transform, false); core.spell1Cooldown.transform.SetParent(core.spell1.transform, false);
@@ -105,6 +114,7 @@ public static class SceneBuilder
 		core.boss = core.bossExpandable.transform;
 		foreach (Component c in new Component[] { core.bossName, core.bossTime, core.bossHealth, core.bossIcon }) c.transform.SetParent(core.boss, false);
 		core.bossHealth.barlength = 300f;
+		Tab<HeroUI>("Heroes", false, false);
 		Tab<TravelUI>("Travel", false, false);
 		Tab<HomeUI>("Home", false, true);
 		Tab<MineClaimUI>("Mines", false, false);
@@ -119,6 +129,7 @@ public static class SceneBuilder
 		Tab<BattleUI>("Battle", false, true);
 		core.newPlayerDealText.transform.SetParent(core.newPlayerDealButton.transform, false);
 		core.dpsBoostTime.transform.SetParent(core.dpsBoostButton.transform, false);
+		Wire(core, note, store);
 		SceneKit.Make<Text>("noItemsText", ((ItemUI)SceneKit.Single[typeof(ItemUI)]).emptyText).text = "You don't own any items yet.";
 
 		// Art that tells its states apart: the options' on and off icons, each side's transition pictures.
@@ -133,6 +144,44 @@ public static class SceneBuilder
 		transitioner.WipeTextures = Pictures("WipeMask", 4);
 		// The screen stays covered a moment, so a trip changes the place out of sight one second in.
 		transitioner.FadeScreen.InConfig.Delay = transitioner.WipeScreen.InConfig.Delay = 0.75f;
+	}
+
+	/// <summary>Each button of the game's scripts calls what the scene wires it to.</summary>
+	static void Wire(CoreUI core, NotificationUI note, MTXUI store)
+	{
+		SceneKit.WirePressButtons<AchievementButton>(b => b.upgradeButton);
+		SceneKit.WirePressButtons<CheatButton>(b => b.upgradeButton);
+		SceneKit.WirePressButtons<ItemButton>(b => b.itemButton);
+		SceneKit.WirePressButtons<MineButton>(b => b.mineButton);
+		SceneKit.WirePressButtons<PerkButton>(b => b.gameObject.AddComponent<Button>());
+		SceneKit.WirePressButtons<ResearchButton>(b => b.upgradeButton);
+		SceneKit.WirePressButtons<ShopButton>(b => b.shopButton);
+		SceneKit.WirePressButtons<UpgradeButton>(b => b.upgradeButton);
+		SceneKit.Wire(note.yesButton, note, "PressYesButton");
+		SceneKit.Wire(note.noButton, note, "PressNoButton");
+		SceneKit.Wire(note.cheatButton, note, "PressCheatbutton");
+		Component levels = SceneKit.Single[typeof(LevelManager)], spells = SceneKit.Single[typeof(SpellManager)], ui = SceneKit.Single[typeof(UIManager)];
+		GemUI gems = (GemUI)SceneKit.Single[typeof(GemUI)];
+		SceneKit.Wire(gems.goldRainButton, levels, "RainGold");
+		SceneKit.Wire(gems.doomButton, levels, "Doom");
+		SceneKit.Wire(core.spell1, spells, "ActivateSpell", 0);
+		SceneKit.Wire(core.spell2, spells, "ActivateSpell", 1);
+		SceneKit.Wire(core.spell3, spells, "ActivateSpell", 2);
+		SceneKit.Wire(core.dpsBoostButton, ui, "ShowNotification", 12);
+		SceneKit.Wire(core.dpsBoostButton, core, "AdvanceButtons", "DPSBoost");
+		SceneKit.Wire(core.itemButton, core, "PressItemTab");
+		SceneKit.Wire(core.itemButton, core, "AdvanceButtons", "Item");
+		Component inApp = SceneKit.Single[typeof(InAppManager)];
+		SceneKit.Wire(store.gemSmallButton, inApp, "BuySmallGems");
+		SceneKit.Wire(store.gemLargeButton, inApp, "BuyLargeGems");
+		SceneKit.Wire(store.gemHugeButton, inApp, "BuyHugeGems");
+		SceneKit.Wire(store.membershipButton, inApp, "BuyMembership");
+		SceneKit.Wire(store.newPlayerButton, inApp, "BuyNewPlayerDeal");
+		SceneKit.Wire(store.goldDevilButton, inApp, "BuyGoldenDevil");
+		SceneKit.Wire(((OptionsUI)SceneKit.Single[typeof(OptionsUI)]).goldenDevilButton, inApp, "BuyGoldenDevil");
+		PrestigeUI castle = (PrestigeUI)SceneKit.Single[typeof(PrestigeUI)];
+		SceneKit.Wire(castle.itemButton, SceneKit.Single[typeof(ItemManager)], "PurchaseNextPrestigeItem");
+		SceneKit.Wire(castle.resetButton, ui, "ShowNotification", 16);
 	}
 
 	/// <summary>A tab's title and the currency it shows, as the inspector sets them.</summary>
@@ -151,7 +200,7 @@ public static class SceneBuilder
 			TravelButton button = SceneKit.Make<TravelButton>(id.ToString(), map);
 			button.locationID = id;
 			SceneKit.Fill(button);
-			button.locationButton.onClick.Add(button.Travel);
+			SceneKit.Wire(button.locationButton, button, "Travel");
 			return button;
 		}).ToArray();
 	}

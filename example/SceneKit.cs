@@ -22,9 +22,13 @@ public static class SceneKit
 		get { return blankSprite ?? (blankSprite = Sprite.Create(BlankTexture, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f))); }
 	}
 
+	/// <summary>What each scene button calls, as the inspector wires it: the script, its method and the argument.</summary>
+	public static readonly List<(Button button, Component target, MethodInfo method, object[] args)> Wired = new List<(Button, Component, MethodInfo, object[])>();
+
 	public static void Clear()
 	{
 		Single.Clear();
+		Wired.Clear();
 		blankTexture = null;
 		blankSprite = null;
 	}
@@ -60,6 +64,20 @@ public static class SceneKit
 		// Tabs are made by Fill inside the core panel; the other tabs and panels find them by type.
 		if (typeof(UITab).IsAssignableFrom(type)) Single[type] = c;
 		return c;
+	}
+
+	/// <summary>Wires the button to call the target's public method with the given arguments.</summary>
+	public static void Wire(Button button, Component target, string method, params object[] args)
+	{
+		MethodInfo m = target.GetType().GetMethod(method, args.Select(a => a.GetType()).ToArray());
+		Wired.Add((button, target, m, args));
+		button.onClick.Add(() => m.Invoke(target, args));
+	}
+
+	/// <summary>Wires the button of every T in the scene to T's PressButton.</summary>
+	public static void WirePressButtons<T>(Func<T, Button> button) where T : Component
+	{
+		foreach (T c in Engine.Objects.SelectMany(o => o.GetComponents<T>())) Wire(button(c), c, "PressButton");
 	}
 
 	/// <summary>Makes a manager or panel and registers it for references by type.</summary>
