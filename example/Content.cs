@@ -59,7 +59,7 @@ public static class Content
 	// Heroes: index 0 is each side's main hero, the rest in unlock order.
 	static readonly (EntityID id, string name, string cls, WeaponType weapon, CreatureGender gender, CreatureRace race)[] GoodHeroes =
 	{
-		(EntityID.GoodMain, "Will", "Hero", WeaponType.Sword, CreatureGender.Male, CreatureRace.Human),
+		(EntityID.GoodMain, "Ivan", "Hero", WeaponType.Sword, CreatureGender.Male, CreatureRace.Human),
 		(EntityID.GoodAdventurer, "Ada", "Adventurer", WeaponType.Sword, CreatureGender.Female, CreatureRace.Human),
 		(EntityID.GoodKnight, "Kay", "Knight", WeaponType.Sword, CreatureGender.Male, CreatureRace.Human),
 		(EntityID.GoodRanger, "Robin", "Ranger", WeaponType.Bow, CreatureGender.Male, CreatureRace.Human),
@@ -122,7 +122,7 @@ public static class Content
 		p.entityID = id;
 		p.entityName = name;
 		p.playerClass = cls;
-		p.desc = "A " + cls.ToLower() + " who fights for " + (evil ? "evil." : "good.");
+		p.desc = ("AEIOU".Contains(cls[0]) ? "An " : "A ") + cls.ToLower() + " who fights for " + (evil ? "evil." : "good.");
 		p.unlockMessage1 = name + " the " + cls + " joined you!";
 		p.unlockMessage2 = name + ": Let's go!";
 		p.baseDamage = i == 0 ? 2 : 3 * Math.Pow(4, i - 1);
@@ -626,8 +626,8 @@ public static class Content
 	// Perks in PerkID order.
 	static readonly (string name, string desc)[] PerkText =
 	{
-		("Sharp Blades", "+10% damage."), ("Fat Purse", "+10% gold."), ("Quick Feet", "Walk faster."), ("Lucky Star", "+5% critical chance."),
-		("Iron Skin", "Bosses hit softer."), ("Keen Eye", "Spot gold from afar."), ("War Cry", "+10% tap damage."), ("Old Map", "Find places sooner."),
+		("Sharp Blades", "A whetstone for the road."), ("Fat Purse", "A purse with room to spare."), ("Quick Feet", "New boots."), ("Lucky Star", "A charm for luck."),
+		("Iron Skin", "A coat of iron rings."), ("Keen Eye", "A brass spyglass."), ("War Cry", "A song for battle."), ("Old Map", "A worn map."),
 	};
 
 	static void Perks(Transform parent)
@@ -682,7 +682,8 @@ public static class Content
 
 	static Conversation[] Unlocks(Transform parent, EntityID[] ids, string[] names, int first)
 	{
-		return ids.Select((id, i) => i < 12 ? Talk(parent, first + i, new[] { id, ids[0] }, new[] { "Free at last! Thank you.", "Welcome, " + names[i] + "." }) : null).ToArray();
+		return ids.Select((id, i) => i < 12 ? Talk(parent, first + i, i == 0 ? new[] { id } : new[] { id, ids[0] },
+			i == 0 ? new[] { "The road awaits." } : new[] { "Free at last! Thank you.", "Welcome, " + names[i] + "." }) : null).ToArray();
 	}
 
 	static Conversation Talk(Transform parent, int id, EntityID[] speakers, string[] speech)
