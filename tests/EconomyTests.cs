@@ -19,6 +19,14 @@ public class EconomyTests : GameTest
 		TravelTo(id);
 	}
 
+	/// <summary>Opens the Items tab with the core's item button, which shows from 200 steps on.</summary>
+	static void OpenItems()
+	{
+		Game.SetDistance(200);
+		Host.Wait(0.2f);
+		Host.Press("CoreUI", "PressItemTab");
+	}
+
 	/// <summary>Pays whatever the slot's item costs, in its own currency.</summary>
 	static void Afford(Item item)
 	{
@@ -136,7 +144,7 @@ public class EconomyTests : GameTest
 	{
 		StartGame();
 		ItemUI tab = Get<ItemUI>();
-		Host.Press("CoreUI", "PressItemTab");
+		OpenItems();
 		Assert.True(tab.emptyText.gameObject.activeInHierarchy);
 		Assert.False(tab.itemButton1.gameObject.activeSelf);
 
@@ -144,7 +152,7 @@ public class EconomyTests : GameTest
 		gold.AddItemQuantity(2, false);
 		foreach (ItemID id in new[] { ItemID.TapDamageCommon, ItemID.OfflineGoldCommon, ItemID.HeartTotem, ItemID.GirlPower })
 			ItemById(id, false).Unlock(false);
-		Host.Press("CoreUI", "PressItemTab");
+		OpenItems();
 		Assert.False(tab.emptyText.gameObject.activeInHierarchy);
 		Assert.Equal("Gold Potion", tab.itemButton1.itemName.text);
 		Assert.Equal("<size=30>x</size>2", tab.itemButton1.itemQuantity.text);
@@ -174,7 +182,7 @@ public class EconomyTests : GameTest
 		StartGame();
 		Item last = Game.itemManager.goodAllItems[Game.itemManager.goodAllItems.Length - 1];
 		last.Unlock(false);
-		Host.Press("CoreUI", "PressItemTab");
+		OpenItems();
 		ItemUI tab = Get<ItemUI>();
 		Assert.False(tab.emptyText.gameObject.activeInHierarchy);
 		Assert.Equal(last.itemName, tab.itemButton1.itemName.text);
@@ -210,7 +218,7 @@ public class EconomyTests : GameTest
 		Host.Press("UIManager", "ShowNotification", "3");
 		Host.Press("NotificationUI", "PressCheatbutton");
 		Assert.True(Game.IsInVillainMode());
-		Host.Press("CoreUI", "PressItemTab");
+		OpenItems();
 		ItemUI tab = Get<ItemUI>();
 		Assert.Equal("War Mask", tab.itemButton1.itemName.text);
 		Assert.Equal("Both", tab.itemButton1.itemActiveText.text);
@@ -232,6 +240,8 @@ public class EconomyTests : GameTest
 		Assert.Equal(gold, button.activeAchievement);
 		Assert.Equal("Earn 1,000 gold.", button.achievementDesc.text);
 		Assert.False(button.upgradeButton.interactable);
+		Assert.StartsWith("not pressed", (string)Host.Press("achievementButton1", "PressButton"));
+		Assert.Equal(0, Game.GetGems());
 		int unclaimed = am.GetNumberOfUnclaimedAchievements();
 
 		Game.AddGold(1000);
@@ -446,10 +456,9 @@ public class EconomyTests : GameTest
 		// The good army has no win: the first victory item stays out of reach.
 		Assert.Equal("0/1", prestige.victoryCount.text);
 		Assert.False(prestige.itemButton.interactable);
-		Host.Press("ItemManager", "PurchaseNextPrestigeItem");
-		Assert.True(NoteShown);
+		Assert.StartsWith("not pressed", (string)Host.Press("ItemManager", "PurchaseNextPrestigeItem"));
+		Assert.False(NoteShown);
 		Assert.False(ItemById(ItemID.WinsFireball, false).IsOwned(false));
-		Host.Press("NotificationUI", "PressYesButton");
 
 		// The evil army won: its first victory item is bought with the win, which it keeps.
 		Game.AddGems(50);
@@ -474,6 +483,7 @@ public class EconomyTests : GameTest
 		Host.Press("NotificationUI", "PressYesButton");
 		Assert.Equal("Get more gems?", Note.confirmText.text);
 		Assert.Equal(distance, Game.GetBattleDistance());
+		Host.Press("NotificationUI", "PressNoButton");
 		Game.AddGems(250);
 		Host.Press("UIManager", "ShowNotification", "16");
 		Host.Press("NotificationUI", "PressYesButton");

@@ -102,7 +102,7 @@ public class FightTests : GameTest
 	{
 		StartGame();
 		NotificationUI notification = Get<NotificationUI>();
-		Assert.Equal(new[] { "Will", "Ada" }, Engine.Objects.Where(o => o.name == "entityName" && o.activeInHierarchy).Select(o => o.GetComponent<Text>().text));
+		Assert.Equal(new[] { "Ivan", "Ada" }, Engine.Objects.Where(o => o.name == "entityName" && o.activeInHierarchy).Select(o => o.GetComponent<Text>().text));
 
 		// Too little gold for Ada's 50.
 		Host.Press("upgradeButton2", "PressButton");
@@ -193,6 +193,32 @@ public class FightTests : GameTest
 		Assert.Equal("+1", core.bossPointText.text);
 		Assert.Equal(gold + 11 * goldPerEnemy, Game.GetGold(), 3);
 		Assert.Equal(200, Entities.GetNextBossDistance());
+		Assert.Empty(Debug.Errors);
+	}
+
+	[Fact]
+	public void ABossThatReachesThePartyAsATripStartsIsGoneOnArrivalAndComesAgainOnTheRoad()
+	{
+		StartGame();
+		Game.AddGold(1e6);
+		for (int i = 0; i < 15; i++) Host.Press("upgradeButton1", "PressButton");
+		Game.SetDistance(97);
+		Host.Press("CoreUI", "PressTravelTab");
+		Host.Press("GoodHome", "Travel");
+		Entities.CheckForEvent();
+		Entities.activeEnemies.Single(e => e.IsBoss()).InRange();
+		Assert.True(Game.IsInBossFightMode());
+		Host.Wait(2.2f);
+		Assert.Equal(LocationID.GoodHome, Get<LevelManager>().activeLocation.locationID);
+		Assert.False(Game.IsInBossMode());
+		Assert.Null(TextOf("mode"));
+		Host.Wait(40);
+		Assert.Same(Get<CoreUI>(), Get<UIManager>().activeUI);
+
+		TravelTo(LocationID.GoodMain);
+		Assert.Equal(LocationID.GoodMain, Get<LevelManager>().activeLocation.locationID);
+		while (!Entities.activeEnemies.Any(e => e.IsBoss())) TapFront();
+		Assert.Equal(100, Entities.GetNextBossDistance());
 		Assert.Empty(Debug.Errors);
 	}
 

@@ -301,9 +301,9 @@ public class PlaceTests : GameTest
 		Assert.True(Find(ResearchID.GoodLabSpellCooldown).IsUnlocked());
 		Assert.Equal("Next: -10%", Get<ResearchUI>().researchButton.researchNext.text);
 
-		TravelTo(LocationID.GoodMain);
 		Game.AddGold(100);
 		Get<SpellManager>().GetSpellByOrder(0).Unlock();
+		TravelTo(LocationID.GoodMain);
 		Host.Press("SpellManager", "ActivateSpell", "0");
 		Assert.Equal(57, Get<SpellManager>().GetSpellByOrder(0).GetCoolDown());
 		Assert.Empty(Debug.Errors);

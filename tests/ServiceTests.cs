@@ -9,6 +9,13 @@ using Xunit;
 
 public class ServiceTests : GameTest
 {
+	/// <summary>Buys the golden devil with its button in the Options tab (the store shows membership instead).</summary>
+	static void BuyGoldenDevil()
+	{
+		Host.Press("UIManager", "ShowCoreUI");
+		Host.Press("CoreUI", "PressOptionsTab");
+		Host.Press("InAppManager", "BuyGoldenDevil");
+	}
 
 	// 21. Options: sound and music toggle with their icons and stay so across a start; the golden
 	// devil shows its price, then "Owned".
@@ -42,7 +49,7 @@ public class ServiceTests : GameTest
 		Assert.Equal(0f, music.volume);
 
 		AppStore.AnswerPaid(true);
-		Host.Press("InAppManager", "BuyGoldenDevil");
+		BuyGoldenDevil();
 		Assert.Equal("Owned", options.goldenDevilPrice.text);
 		Assert.False(options.goldenDevilButton.interactable);
 		Assert.Empty(Debug.Errors);
@@ -64,8 +71,11 @@ public class ServiceTests : GameTest
 		Assert.Equal("$1.99", store.newPlayerText.text);
 		Assert.Equal("$2.99", store.goldDevilText.text);
 
-		foreach (string buy in new[] { "BuySmallGems", "BuyLargeGems", "BuyHugeGems", "BuyMembership", "BuyNewPlayerDeal", "BuyGoldenDevil", "RestorePurchases" })
+		foreach (string buy in new[] { "BuySmallGems", "BuyLargeGems", "BuyHugeGems", "BuyMembership", "BuyNewPlayerDeal" })
 			Host.Press("InAppManager", buy);
+		Assert.StartsWith("not pressed", (string)Host.Press("InAppManager", "BuyGoldenDevil"));
+		BuyGoldenDevil();
+		Host.Press("InAppManager", "RestorePurchases");
 
 		Assert.Equal(0, Game.GetGems());
 		Assert.Equal(0, Game.Get30DayMembershipCount());
@@ -98,7 +108,8 @@ public class ServiceTests : GameTest
 
 		double goldPerEnemy = Game.CalculateBaseGoldPerEnemy();
 		Host.Press("InAppManager", "BuyNewPlayerDeal");
-		Host.Press("InAppManager", "BuyGoldenDevil");
+		BuyGoldenDevil();
+		Host.Press("UIManager", "ShowMTXUI");
 		Assert.Equal(2700, Game.GetGems());
 		Assert.True(Game.entityManager.GetMTXCharacter(false).IsPlayerPurchased() && Game.entityManager.GetMTXCharacter(false).IsUnlocked());
 		Assert.True(Game.entityManager.GetMTXCharacter(true).IsPlayerPurchased() && Game.entityManager.GetMTXCharacter(true).IsUnlocked());
@@ -168,10 +179,12 @@ public class ServiceTests : GameTest
 	public void RestoreGivesBackTheGoldenDevilAndPremiumHeroesButNotGems()
 	{
 		StartGame();
+		Host.Wait(1);
+		Host.Press("UIManager", "ShowMTXUI");
 		AppStore.AnswerPaid(true);
 		Host.Press("InAppManager", "BuyHugeGems");
 		Host.Press("InAppManager", "BuyNewPlayerDeal");
-		Host.Press("InAppManager", "BuyGoldenDevil");
+		BuyGoldenDevil();
 		Engine.Quit();
 		System.IO.File.Delete(SaveFile);
 		AppStore.AnswerPaid(false);
@@ -235,7 +248,7 @@ public class ServiceTests : GameTest
 		Host.Press("NotificationUI", "PressCheatbutton");
 		Assert.True(Game.IsInVillainMode());
 		AppStore.AnswerPaid(true);
-		Host.Press("InAppManager", "BuyGoldenDevil");
+		BuyGoldenDevil();
 
 		Host.Press("UIManager", "ShowVideoUI");
 		VideoUI video = Get<VideoUI>();
@@ -278,9 +291,9 @@ public class ServiceTests : GameTest
 		Assert.Equal(4 * 3600, Game.GetDPSBoostTime());
 		Assert.Equal(1.5 * dps, ada.GetDPS(), 6);
 		Assert.False(core.dpsBoostButton.interactable);
-		Host.Wait(2);
-		Assert.Equal(4 * 3600 - 2, Game.GetDPSBoostTime());
-		Assert.Equal("3<size=20>h</size> 59<size=20>m</size>", core.dpsBoostTime.text);
+		Host.Wait(400);
+		Assert.Equal(4 * 3600 - 400, Game.GetDPSBoostTime());
+		Assert.Equal("3<size=20>h</size> 53<size=20>m</size>", core.dpsBoostTime.text);
 		Assert.Empty(Debug.Errors);
 	}
 
@@ -302,7 +315,7 @@ public class ServiceTests : GameTest
 		StartGame();
 		Game.AddGold(1e6);
 		Game.AddGems(100);
-		Game.SetDistance(120);
+		Game.SetDistance(150);
 		Host.Press("upgradeButton2", "PressButton");
 		Host.Press("NotificationUI", "PressYesButton");
 		double gold = Game.GetGold();
@@ -311,12 +324,14 @@ public class ServiceTests : GameTest
 		StartGame();
 		Assert.Equal(gold, Game.GetGold());
 		Assert.Equal(100, Game.GetGems());
-		Assert.Equal(120, Game.GetDistance(), 0);
+		Assert.Equal(150, Game.GetDistance(), 0);
 		Assert.True(Game.entityManager.FindPlayerByEntity(EntityID.GoodAdventurer).IsUnlocked());
 		Assert.Equal(LocationID.GoodMain, Get<LevelManager>().activeLocation.locationID);
 		Assert.True(Get<LevelManager>().FindLocationById(LocationID.GoodBarracks).IsLocationUnlocked());
 		Assert.Same(Get<UIManager>().coreUI, Get<UIManager>().activeUI);
 
+		Host.Press("UIManager", "ShowNotification", "12");
+		Host.Press("NotificationUI", "PressYesButton");
 		Host.Press("CoreUI", "PressTravelTab");
 		Host.Press("GoodBarracks", "Travel");
 		Host.Wait(2.5f);
@@ -325,8 +340,6 @@ public class ServiceTests : GameTest
 		Assert.True(archers.IsResearching());
 		Host.Press("CoreUI", "PressMineClaimTab");
 		Host.Press("goldMine", "PressButton");
-		Host.Press("UIManager", "ShowNotification", "12");
-		Host.Press("NotificationUI", "PressYesButton");
 		int mine = Game.researchManager.GetGoldMineTime(), boost = Game.GetDPSBoostTime(), deal = Game.GetNewPlayerDealTime();
 		QuitFor(System.TimeSpan.FromHours(2));
 
@@ -352,6 +365,8 @@ public class ServiceTests : GameTest
 	public void ComingBackFromTheBackgroundCreditsTheTimeAway()
 	{
 		StartGame();
+		Game.SetDistance(150);
+		Host.Wait(0.2f);
 		Host.Press("UIManager", "ShowNotification", "12");
 		Host.Press("NotificationUI", "PressYesButton");
 		Assert.False(Get<CoreUI>().dpsBoostButton.interactable);
@@ -431,6 +446,7 @@ public class ServiceTests : GameTest
 		AssertSky(255, 255, 255);
 
 		Game.AddGems(1000);
+		Host.Press("CoreUI", "PressGemTab");
 		Host.Press("LevelManager", "RainGold");
 		Host.Wait(1);
 		AssertSky(255, 192, 28);
@@ -493,7 +509,7 @@ public class ServiceTests : GameTest
 		Host.Wait(1.5f);
 
 		AppStore.AnswerPaid(true);
-		Host.Press("InAppManager", "BuyGoldenDevil");
+		BuyGoldenDevil();
 		level.SetAdCounter(10);
 		TravelTo(LocationID.EvilMain);
 		TravelTo(LocationID.EvilHome);
