@@ -51,12 +51,10 @@ public static class Host
 		return result;
 	}
 
-	/// <summary>Presses the scene button on the object of that name, as a player would.</summary>
-	public static object PressButton(string name)
+	/// <summary>The scene button on the object of that name, a pressable one first; null when there is none.</summary>
+	static Button FindButton(string name)
 	{
-		Button button = Engine.Objects.Where(o => o.name == name).Select(o => o.GetComponent<Button>()).Where(b => b != null).OrderByDescending(Pressable).FirstOrDefault();
-		if (button == null) throw new ArgumentException("No button " + name);
-		return Click(button, name);
+		return Engine.Objects.Where(o => o.name == name).Select(o => o.GetComponent<Button>()).Where(b => b != null).OrderByDescending(Pressable).FirstOrDefault();
 	}
 
 	static bool Pressable(Button button) { return button.interactable && button.isActiveAndEnabled; }
@@ -118,8 +116,9 @@ public static class Host
 				case "wait": Wait(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
 				case "tap": for (int i = 0; i < (words.Length > 1 ? int.Parse(words[1]) : 1); i++) Tap(); break;
 				case "press":
-					object result = words.Length == 2 && Engine.Objects.Any(o => o.name == words[1] && o.GetComponent<Button>() != null) ? PressButton(words[1])
-						: Press(words[1], words.Length > 2 ? words[2] : "LoadLevel", words.Skip(3).ToArray());
+					// "press BUTTON" presses the button on the object of that name, as a player would.
+					Button button = words.Length == 2 ? FindButton(words[1]) : null;
+					object result = button != null ? Click(button, words[1]) : Press(words[1], words.Length > 2 ? words[2] : "LoadLevel", words.Skip(3).ToArray());
 					if (result != null) output.WriteLine(result);
 					break;
 				case "show": output.Write(Screen()); break;
