@@ -146,11 +146,17 @@ public class FightTests : GameTest
 		Assert.Empty(Debug.Errors);
 	}
 
-	/// <summary>Strong taps, then a walk to a few steps before the boss at the given distance; returns the boss once it is on its way.</summary>
-	static BossEntity MeetBoss(int bossDistance)
+	/// <summary>The main hero levelled up with gold, so taps kill the road's enemies quickly.</summary>
+	static void StrongTaps()
 	{
 		Game.AddGold(1e6);
 		for (int i = 0; i < 15; i++) Host.Press("upgradeButton1", "PressButton");
+	}
+
+	/// <summary>Strong taps, then a walk to a few steps before the boss at the given distance; returns the boss once it is on its way.</summary>
+	static BossEntity MeetBoss(int bossDistance)
+	{
+		StrongTaps();
 		Game.SetDistance(bossDistance - 3);
 		while (!Entities.activeEnemies.Any(e => e.IsBoss())) TapFront();
 		return (BossEntity)Entities.activeEnemies.Single(e => e.IsBoss());
@@ -200,8 +206,7 @@ public class FightTests : GameTest
 	public void ABossThatReachesThePartyAsATripStartsIsGoneOnArrivalAndComesAgainOnTheRoad()
 	{
 		StartGame();
-		Game.AddGold(1e6);
-		for (int i = 0; i < 15; i++) Host.Press("upgradeButton1", "PressButton");
+		StrongTaps();
 		Game.SetDistance(97);
 		Host.Press("CoreUI", "PressTravelTab");
 		Host.Press("GoodHome", "Travel");
