@@ -48,6 +48,8 @@ public class ConversationManager : GameClass {
 
 	void Start(){
 
+		// OnEnable has subscribed already when the game manager woke first.
+		GetGameManager().refreshGame -= new GameManager.RefreshGameNow(FinishConversation);
 		GetGameManager().refreshGame += new GameManager.RefreshGameNow(FinishConversation);
 	}
 
@@ -138,7 +140,8 @@ public class ConversationManager : GameClass {
 	}
 
 	/// <summary>
-	/// Also used on game refresh; it marks any running chat completed and restarts the tick loop.
+	/// Also used on game refresh; it marks any running chat completed and restarts the tick loop. A
+	/// pending unlock timer keeps running.
 	/// </summary>
 	public void FinishConversation() {
 
@@ -154,7 +157,7 @@ public class ConversationManager : GameClass {
 		// Waits 3 to 6 ticks before another main chat can start.
 		mainConversationCooldown = Random.Range(3, 7);
 
-		StopAllCoroutines();
+		StopCoroutine("UpdateConversationIEnumerator");
 		StartCoroutine("UpdateConversationIEnumerator");
 	}
 
@@ -196,6 +199,7 @@ public class ConversationManager : GameClass {
 		if (canStartUnlock)
 		{
 			activeConversation = unlockConversation;
+			conversationProgress = 0;
 			unlockConversation = null;
 			canStartUnlock = false;
 		}

@@ -783,13 +783,14 @@ public class CoreUI : UIMaster
     // Use this for initialization
     void Start()
     {
+        GetGameManager().updateCurrency -= new GameManager.UpdateCurrencyNow(UpdateCurrency);
         GetGameManager().updateCurrency += new GameManager.UpdateCurrencyNow(UpdateCurrency);
         StartCoroutine(CoreIEnumerator());
         StartCoroutine(CheckButtonsIEnumerator());
     }
     /// <summary>
     /// Start also subscribes to updateCurrency, so on the first enable the manager may not exist
-    /// yet. The null check covers that.
+    /// yet. The null check covers that, and Start drops a subscription made here first.
     /// </summary>
     void OnEnable()
     {

@@ -696,7 +696,8 @@ public class EntityManager : GameClass {
 				if(!CheckForEvent())
 					CreateRandomGroup();
 			}
-			// The remaining enemies are renumbered so that numbers match list positions again.
+			// The remaining enemies are renumbered so that numbers and saved types match list
+			// positions again.
 			RefreshEntityNumbers();
 			// Killing a tower does not restart scrolling.
 			if(entity.GetComponent<TowerEntity>() == null)
@@ -707,6 +708,7 @@ public class EntityManager : GameClass {
 	public void RefreshEntityNumbers(){
 		for(int i = 0 ; i < activeEnemies.Count ; i++){
 			activeEnemies[i].SetEntityNumber(i + 1);
+			SaveEnemyType(i + 1 , (int)activeEnemies[i].enemyID);
 		}
 	}
 

@@ -19,9 +19,8 @@ public class GameEntity : GameClass {
 		skeleton = gameObject.GetComponent<Skeleton>();
 		if ( animator == null )
 			animator = GetComponent<Animator>();
-		// Subscribes in Awake and again in OnEnable, so an enabled entity can receive Moving more
-		// than once per event; subclasses hook in through OnAwake and Moving.
-		GameManager.gameManager.levelManager.moving+= Moving;
+		// OnEnable, which follows Awake, subscribes to moving; subclasses hook in through OnAwake
+		// and Moving.
 		OnAwake();
 	}
 

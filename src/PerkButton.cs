@@ -9,11 +9,12 @@ public class PerkButton : GameClass {
 	public Text perkDesc;
 
 	/// <summary>
-	/// Pressing an already unlocked perk does nothing, so the screen stays open.
+	/// Pressing an already unlocked perk, or a slot with no perk, does nothing, so the screen stays
+	/// open.
 	/// </summary>
 	public void PressButton()
 	{
-		if (!activePerk.IsUnlocked())
+		if (activePerk != null && !activePerk.IsUnlocked())
 		{
 			activePerk.Unlock();
 		}

@@ -152,7 +152,7 @@ public class PlayerEntity : GameEntity {
 		}
 		
 		// If the enemy is indestructable don't touch it
-		if (GetEntityManager ().GetFirstActiveEnemy ().indestructable && GetEntityManager ().GetFirstActiveEnemy ().IsBoss ()) {
+		if (GetEntityManager ().GetFirstActiveEnemy () != null && GetEntityManager ().GetFirstActiveEnemy ().indestructable && GetEntityManager ().GetFirstActiveEnemy ().IsBoss ()) {
 			return;
 		}
 		
@@ -168,8 +168,8 @@ public class PlayerEntity : GameEntity {
 				GetSaveManager ().SaveData ("Tutorial", GetSaveManager ().GetSaveData ("Tutorial") + 1);
 			}
 			
-			// Evil things
-			if (InVillainMode ()) {
+			// Evil things, which need an enemy to curse
+			if (InVillainMode () && GetEntityManager ().GetFirstActiveEnemy () != null) {
 				// Curse to sheep
 				Research findResearch = GetResearchManager ().FindResearchByID (ResearchID.EvilCursesSheep);
 				// Roll is a whole number 0–99 against a percent chance. Example: an effect of 10

@@ -21,8 +21,8 @@ public class PrestigeUI : UITab {
 	}
 	
 	public override void UpdatePanel () {
-		// A battle distance of exactly 300 turns the reset button off.
-		if (GetGameManager ().GetBattleDistance () == 300) {
+		// A battle distance of 300 or less turns the reset button off.
+		if (GetGameManager ().GetBattleDistance () <= 300) {
 			resetButton.interactable = false;
 		} else {
 			resetButton.interactable = true;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class SaveManager : GameClass
@@ -15,11 +16,12 @@ public class SaveManager : GameClass
     }
 
     /// <summary>
-    /// Doubles are stored as text, because PlayerPrefs has no double type.
+    /// Doubles are stored as text, because PlayerPrefs has no double type, written and read in the
+    /// invariant culture so a save outlives a change of the device's locale.
     /// </summary>
     public void SaveDataDouble(string saveString, double value)
     {
-        PlayerPrefs.SetString(saveString, value.ToString());
+        PlayerPrefs.SetString(saveString, value.ToString(CultureInfo.InvariantCulture));
     }
 
     public double GetSaveDataDouble(string saveString)
@@ -29,8 +31,7 @@ public class SaveManager : GameClass
         {
             return 0;
         }
-        // Uses the current culture both when saving and when parsing.
-        return (Convert.ToDouble(PlayerPrefs.GetString(saveString)));
+        return (Convert.ToDouble(PlayerPrefs.GetString(saveString), CultureInfo.InvariantCulture));
     }
 
     public void SaveDataString(string saveString, string saveValue)

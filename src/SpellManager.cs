@@ -179,7 +179,7 @@ public class SpellManager : GameClass
     /// </summary>
     public void StartSpell(Research spellToActivate)
     {
-        if (spellToActivate.GetCoolDown() <= 0)
+        if (spellToActivate != null && spellToActivate.GetCoolDown() <= 0)
         {
             ActivateSpell(spellToActivate.researchID, true);
             // A bonus of 100 or more gives a cooldown of zero or less, so the spell can be cast
