@@ -224,6 +224,7 @@ public class CactusTree : PixelAsset {
 			probability = 2;
 
 		}
+		Destroy(tex);
 	}
 
 

@@ -41,16 +41,12 @@ public class Coin : GameClass {
 	}
 
 	/// <summary>
-	/// A refresh still credits uncollected value as gold, but only once thanks to the destroyed
-	/// flag.
+	/// A refresh still collects an uncollected pickup, as its own kind and side, but only once
+	/// thanks to the destroyed flag.
 	/// </summary>
 	void DestroyNow() {
 
-		if (!destroyed)
-		{
-			destroyed = true;
-			GetGameManager().AddGold(value);
-		}
+		DestroyCoin();
 
 		StopAllCoroutines();
 		Destroy(gameObject);

@@ -15,9 +15,8 @@ public class ItemUI : UITab {
 
 	public override int GetMaxPageNumber()
 	{
-		// Integer division, so 7 active items give page index 1 and 8 give 2; an exact multiple of
-		// four counts one page past the last full one.
-		int amount = GetItemManager().GetAcitveItemNumber() / 4;
+		// The zero-based last page: 7 or 8 active items give page index 1, and none gives 0.
+		int amount = (GetItemManager().GetAcitveItemNumber() - 1) / 4;
 		return amount;
 	}
 

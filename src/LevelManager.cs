@@ -235,7 +235,8 @@ public class LevelManager : GameClass {
 		{
 			yield return new WaitForSeconds(0.2f + Random.Range(0f,0.4f));
 			double newDamage = GetEntityManager().GetTotalDPS(InVillainMode()) * 10;
-			GetSpellManager().FireFireBallSpell(newDamage);
+			if (DoomMode())
+				GetSpellManager().FireFireBallSpell(newDamage);
 		}
 	}
 

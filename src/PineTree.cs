@@ -81,6 +81,7 @@ public class PineTree : PixelTree {
 				}
 			}
 		}
+		Destroy(tex);
 
 		AddSnow ();
 	}
@@ -108,5 +109,6 @@ public class PineTree : PixelTree {
 				}
 			}
 		}
+		Destroy(tex);
 	}
 }

@@ -434,7 +434,7 @@ public class Research : GameClass
 		}  
         if (researchID == ResearchID.EvilHomeBattleArena)
         {
-            returnString += "+" + (int)GetNextEffectValue() + "%";
+            returnString += "lvl " + (int)GetNextEffectValue();
         }  
         if (researchID == ResearchID.GoodHomeGreatHall)
         {
@@ -458,7 +458,7 @@ public class Research : GameClass
         }   
         if (researchID == ResearchID.GoodHomePortal)
         {
-            returnString += "+" + (int)GetNextEffectValue() + "%";
+            returnString += (int)GetNextEffectValue() + " steps";
         } 
         if (researchID == ResearchID.GoodLabSpellCooldown)
         {

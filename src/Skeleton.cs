@@ -89,13 +89,6 @@ public class Skeleton : GameClass {
 
         ResetSkeleton();
 
-        if (cheekyMode){
-            body.enabled = true;
-            legs.enabled = true;
-            body.sprite = cheekyTop;
-            legs.sprite = cheekyBottom;
-        }
-
         if (sheepMode){
             SwapSkeleton (GetEntityManager().sheepSkeleton);
         }else if (crown){
@@ -106,6 +99,13 @@ public class Skeleton : GameClass {
             helm.enabled = true;
         }
 
+        if (cheekyMode){
+            body.enabled = true;
+            legs.enabled = true;
+            body.sprite = cheekyTop;
+            legs.sprite = cheekyBottom;
+        }
+
         if (starwars){
             mainItem.sprite = GetCheatManager().GetRandomLightSaber();
             mainItem.enabled = true;
@@ -113,7 +113,8 @@ public class Skeleton : GameClass {
     }
 
     /// <summary>
-    /// A stored null sprite hides that part. The hurt face is hidden no matter what.
+    /// A stored null sprite hides that part, and any other part is shown again, also one that a
+    /// sheep swap switched off. The hurt face is hidden no matter what.
     /// </summary>
     public void ResetSkeleton(){
         SwapPartBySprite (head, backUpHead);
@@ -133,6 +134,7 @@ public class Skeleton : GameClass {
 
     public void SwapPartBySprite (SpriteRenderer bodyPart, Sprite spriteToSwap){
         if (spriteToSwap != null){
+            bodyPart.gameObject.SetActive(true);
             bodyPart.enabled = true;
             bodyPart.sprite = spriteToSwap;
         }else{

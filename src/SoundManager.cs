@@ -72,7 +72,7 @@ public class SoundManager : GameClass {
 
     /// <summary>
     /// Drives Update's ramp: half a second of fade-out, then the clip switches, then half a second
-    /// of fade-in. The ramp changes mainSoundAudioSource, not the music source.
+    /// of fade-in of the music source.
     /// </summary>
     IEnumerator ChangeMusicIEnumerator ()
     {
@@ -126,12 +126,12 @@ public class SoundManager : GameClass {
 
     void Update (){
         if (quiet){
-            if (mainSoundAudioSource.volume > 0){
-                mainSoundAudioSource.volume = mainSoundAudioSource.volume - Time.deltaTime;
+            if (mainAudioSource.volume > 0){
+                mainAudioSource.volume = mainAudioSource.volume - Time.deltaTime;
             }
         }else if (loud){
-            if (IsMusicOn() && mainSoundAudioSource.volume < 1){
-                mainSoundAudioSource.volume = mainSoundAudioSource.volume + Time.deltaTime;
+            if (IsMusicOn() && mainAudioSource.volume < 1){
+                mainAudioSource.volume = mainAudioSource.volume + Time.deltaTime;
             }
         }
     }

@@ -241,7 +241,8 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if (go == null)
 			{
-				Component c = (Component)obj;
+				Component c = obj as Component;
+				if (c == null) { obj.destroyed = true; return; }
 				if (c is MonoBehaviour mb) DestroyBehaviour(mb);
 				c.destroyed = true;
 				c.gameObjectValue.components.Remove(c);

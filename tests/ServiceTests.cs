@@ -42,7 +42,9 @@ public class ServiceTests : GameTest
 		AudioSource music = Get<SoundManager>().GetComponent<AudioSource>();
 		Assert.Same(options.soundOn, options.sound.sprite);
 		Assert.Same(options.musicOn, options.music.sprite);
-		Assert.Equal(0.6f, music.volume);
+		// The start's change of music fades it out and in again, to about the music's 0.6.
+		Host.Wait(1f);
+		Assert.InRange(music.volume, 0.5f, 0.6f);
 
 		Host.Press("SoundManager", "ToggleMusic");
 		Assert.Same(options.musicOff, options.music.sprite);
