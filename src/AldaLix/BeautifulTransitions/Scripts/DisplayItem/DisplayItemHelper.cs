@@ -29,11 +29,13 @@ namespace AldaLix.BeautifulTransitions.Scripts.DisplayItem {
             else {
                 // The object is deactivated only after the Animator has left any transition and
                 // sits in NotActive. This is checked at each end of frame, so the closing
-                // animation plays out in full.
+                // animation plays out in full; a show meanwhile sets Active again and ends the hide.
                 animator.SetBool("Active", false);
 
                 var closedStateReached = false;
                 while (!closedStateReached) {
+                    if (animator.GetBool("Active"))
+                        yield break;
                     if (!animator.IsInTransition(0))
                         closedStateReached = animator.GetCurrentAnimatorStateInfo(0).IsName("NotActive");
 

@@ -9,15 +9,16 @@ namespace AldaLix.BeautifulTransitions.Scripts.Helper
     public class ShakeHelper {
 
         /// <summary>
-        /// Instance IDs of transforms now shaking; a second Shake on the same transform ends at
-        /// once.
+        /// Instance IDs of transforms now shaking, with the time each shake ends; a second Shake on
+        /// the same transform before then ends at once.
         /// </summary>
-        private static readonly List<int> ActiveShakes = new List<int>(2);
+        private static readonly Dictionary<int, float> ActiveShakes = new Dictionary<int, float>(2);
 
         public static IEnumerator Shake(Transform transform, float duration, Vector3 range, float decayStart = 1f)
         {
-            if (ActiveShakes.Contains(transform.GetInstanceID())) yield break;
-            ActiveShakes.Add(transform.GetInstanceID());
+            float shakeEnd;
+            if (ActiveShakes.TryGetValue(transform.GetInstanceID(), out shakeEnd) && shakeEnd > Time.time) yield break;
+            ActiveShakes[transform.GetInstanceID()] = Time.time + duration;
 
             Vector3 originalPosition = transform.localPosition;
             var randomAngle = Random.Range(0, 361);
@@ -36,11 +37,10 @@ namespace AldaLix.BeautifulTransitions.Scripts.Helper
                     if (percentComplete >= decayStart)
                         decay = 1f - decayFactor + decayFactor * percentComplete;
 
-                    // Roughly reverses direction each frame (180 ± 60). Mathf.Sin and Mathf.Cos
-                    // take this value as radians.
+                    // Roughly reverses direction each frame (180 ± 60 degrees).
                     randomAngle += 180 + Random.Range(-60, 60);
-                    var sinAngle = Mathf.Sin(randomAngle);
-                    var cosAngle = Mathf.Cos(randomAngle);
+                    var sinAngle = Mathf.Sin(randomAngle * Mathf.Deg2Rad);
+                    var cosAngle = Mathf.Cos(randomAngle * Mathf.Deg2Rad);
 
                     var offset = new Vector3(
                         cosAngle * sinAngle * range.x,
@@ -56,7 +56,7 @@ namespace AldaLix.BeautifulTransitions.Scripts.Helper
                 elapsedTime += Time.deltaTime;
             }
             // The start position is restored and the ID released only when the loop runs to the
-            // end.
+            // end; a shake stopped early keeps its ID only until its planned end.
             transform.localPosition = originalPosition;
 
             ActiveShakes.Remove(transform.GetInstanceID());
