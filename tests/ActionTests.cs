@@ -156,6 +156,10 @@ public class ActionTests : GameTest
 		Host.Wait(1.1f);
 		Assert.True(core.spell1.interactable);
 		Assert.Equal("", core.spell1Cooldown.text);
+
+		// There is no fourth spell to cast.
+		spells.ActivateSpell(3);
+		Assert.True(core.spell1.interactable);
 		Assert.Empty(Debug.Errors);
 	}
 
@@ -315,6 +319,12 @@ public class ActionTests : GameTest
 		int enemies = Entities.activeEnemies.Count;
 		for (int i = 0; i < 60; i++) Assert.False(Entities.CheckForEvent());
 		Assert.Equal(enemies, Entities.activeEnemies.Count);
+
+		// A perk slot left empty ignores its press.
+		PerkButton empty = Get<PerkUI>().perkButton3;
+		empty.Initialize(2);
+		Assert.Null(empty.activePerk);
+		empty.PressButton();
 		Assert.Empty(Debug.Errors);
 	}
 
@@ -357,6 +367,23 @@ public class ActionTests : GameTest
 		Assert.NotEqual(places[0], places[1]);
 		Assert.True(Entities.FindActivePlayerEntityByID(EntityID.GoodAdventurer).unlockConversation.HasConversationBeenCompleted());
 		Assert.True(lines.Count > 2);
+		Assert.Empty(Debug.Errors);
+	}
+
+	// A trip while an unlock chat waits to start does not lose it.
+	[Fact]
+	public void AnUnlockChatOutlivesATripDuringItsWait()
+	{
+		StartGame();
+		ConversationManager chat = Get<ConversationManager>();
+		Game.AddGold(1e6);
+		UnlockAda();
+		Conversation adaUnlock = chat.unlockConversation;
+		TravelTo(LocationID.GoodHome);
+		TravelTo(LocationID.GoodMain);
+		for (int i = 0; i < 40 && chat.mainText.text == ""; i++) Host.Wait(0.25f);
+		Assert.Same(adaUnlock, chat.activeConversation);
+		Assert.Equal("Free at last! Thank you.", chat.mainText.text);
 		Assert.Empty(Debug.Errors);
 	}
 }

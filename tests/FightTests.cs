@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -94,6 +95,38 @@ public class FightTests : GameTest
 		while (Entities.activeEnemies.Contains(last)) TapFront();
 		Assert.InRange(Entities.activeEnemies.Count, 1, 3);
 		Assert.InRange(Entities.GetFirstActiveEnemy().transform.position.x, 4.5f, 5f);
+		Assert.Empty(Debug.Errors);
+	}
+
+	// Each hero and enemy hears once that the party starts or stops; when the front enemy dies,
+	// the ones behind it are saved in their new places as their own kinds, and a second start
+	// brings them back so.
+	[Fact]
+	public void EachEntityHearsTheMarchOnceAndTheEnemiesBehindAKilledOneComeBackAsTheirOwnKinds()
+	{
+		StartGame();
+		System.Delegate[] moving = ((System.Delegate)typeof(LevelManager).GetField("moving", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Get<LevelManager>())).GetInvocationList();
+		Assert.Single(moving, d => d.Target == Entities.GetPrimaryPlayer());
+		Assert.All(Entities.activeEnemies, e => Assert.Single(moving, d => d.Target == e));
+
+		// Far enough on for groups of mixed kinds.
+		StrongTaps();
+		Game.SetDistance(60);
+		Engine.Quit();
+		StartGame();
+		for (int i = 0; i < 20 && (Entities.activeEnemies.Count < 2 || Entities.activeEnemies[0].enemyID == Entities.activeEnemies[1].enemyID); i++)
+		{
+			EnemyEntity killed = Entities.GetFirstActiveEnemy();
+			while (!killed.IsDead()) TapFront();
+		}
+		EnemyEntity front = Entities.GetFirstActiveEnemy();
+		while (!front.IsDead()) TapFront();
+		EnemyID[] behind = Entities.activeEnemies.Select(e => e.enemyID).ToArray();
+		Host.Wait(0.1f);
+		Engine.Quit();
+
+		StartGame();
+		Assert.Equal(behind, Entities.activeEnemies.Select(e => e.enemyID));
 		Assert.Empty(Debug.Errors);
 	}
 

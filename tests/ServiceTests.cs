@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Linq;
+using System.Reflection;
 using Prime31;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -361,6 +363,26 @@ public class ServiceTests : GameTest
 		Assert.Empty(Debug.Errors);
 	}
 
+	// 24. A save written where numbers take a decimal comma reads the same after the device's
+	// language changes.
+	[Fact]
+	public void ASaveOutlivesAChangeOfTheDevicesLanguage()
+	{
+		System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			StartGame();
+			Game.SetDistance(150.5);
+			Engine.Quit();
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+			StartGame();
+			Assert.InRange(Game.GetDistance(), 150.5, 151);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+		Assert.Empty(Debug.Errors);
+	}
+
 	// 24. Time in the background counts too: on coming back the offline gold shows at once, and a
 	// DPS boost that ran out meanwhile lets its button be pressed again.
 	[Fact]
@@ -551,8 +573,9 @@ public class ServiceTests : GameTest
 
 	// 27. The transitions asset's helpers, which nothing in the game calls, through their own calls
 	// in the running game: a shake moves a transform within its range and puts it back, a second
-	// shake of it meanwhile does nothing; SmoothRandom drifts in small steps; at its start the
-	// initial state sets the Active flag of the animator it requires to the object's state.
+	// shake of it meanwhile does nothing, and one stopped early frees it; SmoothRandom drifts in
+	// small steps; at its start the initial state sets the Active flag of the animator it requires
+	// to the object's state, and a show ends a hide under way.
 	[Fact]
 	public void TheTransitionHelpersShakeSmoothRandomAndSetInitialStateWorkInTheGame()
 	{
@@ -576,6 +599,18 @@ public class ServiceTests : GameTest
 		Host.Wait(0.3f);
 		Assert.Equal(new Vector3(1, 2, 3), shaken.localPosition);
 
+		// A shake stopped early, as its runner is switched off, frees the transform when its time
+		// is up.
+		GameObject shakeRunner = new GameObject("ShakeRunner");
+		shakeRunner.AddComponent<DisplayItemSetInitialState>().StartCoroutine(ShakeHelper.Shake(shaken, 0.5f, new Vector3(0.5f, 0.5f, 0f)));
+		Host.Wait(0.2f);
+		shakeRunner.SetActive(false);
+		Vector3 left = shaken.localPosition;
+		Host.Wait(0.5f);
+		runner.StartCoroutine(ShakeHelper.Shake(shaken, 0.5f, new Vector3(0.5f, 0.5f, 0f)));
+		Host.Wait(0.1f);
+		Assert.NotEqual(left, shaken.localPosition);
+
 		Vector3 before = SmoothRandom.GetVector3(10f);
 		float drift = 0, largestStep = 0;
 		for (int i = 0; i < 100; i++)
@@ -596,6 +631,20 @@ public class ServiceTests : GameTest
 		animator.SetBool("Active", false);
 		Host.Wait(0.05f);
 		Assert.True(animator.GetBool("Active"));
+
+		// A show while a hide waits for the closed state keeps the object shown; a hide from the
+		// closed state closes it.
+		MethodInfo setActive = typeof(DisplayItemSetInitialState).Assembly.GetType("AldaLix.BeautifulTransitions.Scripts.DisplayItem.DisplayItemHelper").GetMethod("SetActiveAnimated");
+		animator.Play("Active");
+		runner.StartCoroutine((IEnumerator)setActive.Invoke(null, new object[] { item, false }));
+		Host.Wait(0.1f);
+		Assert.True(item.activeSelf);
+		runner.StartCoroutine((IEnumerator)setActive.Invoke(null, new object[] { item, true }));
+		Host.Wait(0.1f);
+		Assert.True(item.activeSelf);
+		runner.StartCoroutine((IEnumerator)setActive.Invoke(null, new object[] { item, false }));
+		Host.Wait(0.1f);
+		Assert.False(item.activeSelf);
 		Assert.Empty(Debug.Errors);
 	}
 }
