@@ -55,7 +55,7 @@ public class Cheat : GameClass {
 		}
 		else
 		{
-			GetUIManager().ShowNotification(5, 0d, false);
+			GetUIManager().ShowNotification(NotificationType.NotGems, 0d, false);
 		}
 	}
 

@@ -439,9 +439,8 @@ public class EnemyEntity : GameEntity
 
     public void CheckToProgressQuest()
     {
-        // Quest type 1 is a hunt quest. It advances only when the target ID matches this enemy's
-        // ID.
-        if (GetQuestManager().IsQuestActive() && GetQuestManager().GetQuestType() == 1 && GetQuestManager().GetQuestKillTarget() == ((int)enemyID))
+        // A hunt quest advances only when the target ID matches this enemy's ID.
+        if (GetQuestManager().IsQuestActive() && GetQuestManager().GetQuestType() == (int)QuestType.KillX && GetQuestManager().GetQuestKillTarget() == ((int)enemyID))
         {
             GetQuestManager().ProgressQuest();
         }

@@ -225,7 +225,7 @@ public class EntityManager : GameClass {
 			GetUIManager().coreUI.UpdatePanel();
 		}
 		else{
-			GetUIManager().ShowNotification(NotificationType.DEL , 0 , false);
+			GetUIManager().ShowNotification(NotificationType.NotGems , 0 , false);
 		}
 	}
 

@@ -110,7 +110,7 @@ public class ItemManager : GameClass {
 			RefreshItemOfTheDay();
 			GetFlurryManager().LogGem("RefreshShop");
 		}else{
-			GetUIManager().ShowNotification(5, 0d, false);
+			GetUIManager().ShowNotification(NotificationType.NotGems, 0d, false);
 		}
 	}
 

@@ -77,7 +77,7 @@ public class NotificationUI : UIMaster
 
 	/// <summary>
 	/// Mode numbers are passed in by callers, so each value must stay unique and match what they
-	/// send; the cheat button tests 3 directly, which is swapArmies.
+	/// send.
 	/// </summary>
 	private const int beatenByBossMode = 1;
 	private const int offlineGoldMode = 2;
@@ -258,7 +258,7 @@ public class NotificationUI : UIMaster
 	{
 		// Only the army-swap mode has a paid shortcut; the 50-gem cost is checked here, and
 		// falling short opens the not-enough-gems notice instead.
-		if (notification == 3)
+		if (notification == swapArmies)
 		{
 			if (GetGameManager().GetGems() >= 50)
 			{

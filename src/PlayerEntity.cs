@@ -487,7 +487,7 @@ public class PlayerEntity : GameEntity {
 				GetFlurryManager ().LogGem ("TempUnlock" + entityID);
 				unlocked = true;
 			} else {
-				GetUIManager().ShowNotification (5, 0, false);
+				GetUIManager().ShowNotification (NotificationType.NotGems, 0, false);
 			}
 		} else {
 			if (GetGameManager().GetGold() >= GetUnlockCost()) {

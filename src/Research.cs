@@ -580,7 +580,7 @@ public class Research : GameClass
            else
            {
 
-               GetUIManager().ShowNotification(5, 0, false);
+               GetUIManager().ShowNotification(NotificationType.NotGems, 0, false);
                return false;
            }
        }
@@ -592,7 +592,7 @@ public class Research : GameClass
            }
            else
            {
-               GetUIManager().ShowNotification(8, 0, false);
+               GetUIManager().ShowNotification(NotificationType.NotBossPoints, 0, false);
                return false;
            }
        }
@@ -604,7 +604,7 @@ public class Research : GameClass
            }
            else
            {
-               GetUIManager().ShowNotification(10, 0, false);
+               GetUIManager().ShowNotification(NotificationType.NotGold, 0, false);
                return false;
            }
        }

@@ -65,7 +65,7 @@ public class ResearchManager : GameClass {
                 else
                 {
                     // Shown when the player cannot afford the gem cost.
-                    GetUIManager().ShowNotification(5, 0, false);
+                    GetUIManager().ShowNotification(NotificationType.NotGems, 0, false);
                 }
             }
         }

@@ -18,7 +18,7 @@ public class UpgradeButton : GameClass {
     /// </summary>
     public void PressButton () {
         if (GetGameManager().GetGold() < activeEntity.GetCost()) {
-            this.GetUIManager().ShowNotification(10, 0d, false);
+            this.GetUIManager().ShowNotification(NotificationType.NotGold, 0d, false);
         } else if (activeEntity.IsUnlocked()) {
             activeEntity.Upgrade();
             this.GetUIManager().UpdatePanels();
