@@ -31,19 +31,19 @@ public class CameraManager : GameClass {
 
 		if (IsMainLocation())
 		{
-			int switchCount = GetEntityManager().GetAcitveHeroNumber();
+			int activeHeroCount = GetEntityManager().GetAcitveHeroNumber();
 
 			// Zoom grows with party size: 4 active heroes gives 4.2 + 1.0 = 5.2.
-			targetSize = 4.2f + (float)switchCount * 0.25f;
+			targetSize = 4.2f + activeHeroCount * 0.25f;
 
 			if (InVillainMode())
 			{
 				// Villain mode mirrors the horizontal offset, since the party faces the other way.
-				MoveMainCamera( new Vector3(-0.6f + switchCount * 0.2f , -1.5f + -0.1f * switchCount, -15f));
+				MoveMainCamera( new Vector3(-0.6f + activeHeroCount * 0.2f , -1.5f + -0.1f * activeHeroCount, -15f));
 			}
 			else
 			{
-				MoveMainCamera( new Vector3(0.6f + switchCount * -0.2f , -1.5f + -0.1f * switchCount, -15f));
+				MoveMainCamera( new Vector3(0.6f + activeHeroCount * -0.2f , -1.5f + -0.1f * activeHeroCount, -15f));
 			}
 		}
 		else

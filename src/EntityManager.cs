@@ -774,7 +774,7 @@ public class EntityManager : GameClass {
 	public PlayerEntity FindActivePlayerEntityByID(EntityID entityIDToCheck){
 		for(int i = 0 ; i < activePlayers.Count ; i++){
 			if(activePlayers[i].entityID == entityIDToCheck){
-				return (PlayerEntity)activePlayers[i];
+				return activePlayers[i];
 			}
 		}
 		return null;

@@ -166,23 +166,23 @@ public abstract class PixelTree : PixelAsset {
 					Color curLeafColor;
 					// For a height of 6, rows 1 and 2 are shaded 0.2, row 3 is shaded 0.1, and the
 					// rest mix toward unshaded.
-					if (curLeaf <= ((int)height / 3) / 2) {
+					if (curLeaf <= (height / 3) / 2) {
 						curLeafColor = PixelToolPG.Shade (leafColor, 0.2f);
-					} else if (curLeaf > ((int)height / 3) / 2 && curLeaf <= ((int)height / 3)) {
+					} else if (curLeaf > (height / 3) / 2 && curLeaf <= (height / 3)) {
 						if (Random.Range (1, 11) <= 7) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.2f);
 						} else {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
 						}
-					} else if (curLeaf > ((int)height / 3) && curLeaf <= ((int)height / 2)) {
+					} else if (curLeaf > (height / 3) && curLeaf <= (height / 2)) {
 						curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
-					} else if (curLeaf > ((int)height / 2) && curLeaf <= ((int)height / 3) * 2) {
+					} else if (curLeaf > (height / 2) && curLeaf <= (height / 3) * 2) {
 						if (Random.Range (1, 11) <= 7) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
 						} else {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0f);
 						}
-					} else if (curLeaf > ((int)height / 3) * 2 && curLeaf <= ((int)height / 6) * 5) {
+					} else if (curLeaf > (height / 3) * 2 && curLeaf <= (height / 6) * 5) {
 						if (Random.Range (1, 11) <= 9) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0f);
 						} else {

@@ -145,8 +145,6 @@ public class PlayerEntity : GameEntity {
 	
 	public void AttackEnemy () {
 		
-		bool paladin = true;
-		
 		if (!IsMainLocation()) {
 			return;
 		}
@@ -202,9 +200,8 @@ public class PlayerEntity : GameEntity {
 		// Grab the current damage
 		double calculatedDamage = GetDamage ();
 		
-		// With paladin fixed at true, this plays the quick attack only while the auto-tap spell is
-		// active on the main hero.
-		if (GetSpellManager ().IsSpellActive (ResearchID.EvilSpellAutoTap) == paladin && IsMain ()) {
+		// The quick attack plays only while the auto-tap spell is active on the main hero.
+		if (GetSpellManager ().IsSpellActive (ResearchID.EvilSpellAutoTap) && IsMain ()) {
 			animator.SetTrigger ("TriggerQuickAttack");
 		} else {
 			animator.SetTrigger ("TriggerAttack");
@@ -270,12 +267,12 @@ public class PlayerEntity : GameEntity {
 			gapX = -1.7f;
 		}
 		
-		float number	= (float)(newEntityNumber % 3);
+		float row	= newEntityNumber % 3;
 
 		if (evil) {
-			gapX -= (number * 0.4f);
+			gapX -= (row * 0.4f);
 		} else {
-			gapX += (number * 0.4f);
+			gapX += (row * 0.4f);
 		}
 
 		battlePosition		= transform.position + new Vector3 (gapX, 0, 0);

@@ -555,13 +555,10 @@ public class Research : GameClass
    /// </summary>
    public bool ResearchCostChecks()
    {
-       bool result = true;
-
        //check if it's researching
        if (!DoesResearchInstantly())
        {
-           // result is true here, so this is simply a check that a linked entry is busy.
-           if (IsOtherResearching() == result)
+           if (IsOtherResearching())
            {
                GetUIManager().ShowResearchNotification(6, GetLocation());
                return false;

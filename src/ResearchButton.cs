@@ -101,8 +101,6 @@ public class ResearchButton : GameClass
     }
     public void UpdateButton()
     {
-        bool result = true;
-
         if (activeResearch != null)
         {
             if (showLevel)
@@ -193,7 +191,7 @@ public class ResearchButton : GameClass
 
                 // Running timed entries get a blank button image, while the button stays clickable
                 // so a press can open the speed-up offer.
-                if ((activeResearch.IsResearching() == result) & activeResearch.DoesResearchInstantly() == false)
+                if (activeResearch.IsResearching() && activeResearch.DoesResearchInstantly() == false)
                 {
                     upgradeButton.image.sprite = GetUIManager().blankSprite;
                 }
