@@ -47,12 +47,12 @@ public class Cloud : GameClass {
 
 	private void LateUpdate() {
 
-		float robotMove = 0f;
+		float levelSpeed = 0f;
 
 		// Adds the level scroll speed while moving, so clouds pass faster as the party travels.
 		if (GetLevelManager().IsMoving())
 		{
-			robotMove = GetLevelManager().GetMoveSpeed();
+			levelSpeed = GetLevelManager().GetMoveSpeed();
 		}
 
 		// Villain mode scrolls right and culls past x 15; hero mode scrolls left and culls past x
@@ -64,7 +64,7 @@ public class Cloud : GameClass {
 				UnityEngine.Object.Destroy(gameObject);
 			}
 
-			transform.Translate(Vector3.right * Time.deltaTime * (speed + robotMove));
+			transform.Translate(Vector3.right * Time.deltaTime * (speed + levelSpeed));
 		}
 		else
 		{
@@ -73,7 +73,7 @@ public class Cloud : GameClass {
 				UnityEngine.Object.Destroy(gameObject);
 			}
 
-			transform.Translate(Vector3.left * Time.deltaTime * (speed + robotMove));
+			transform.Translate(Vector3.left * Time.deltaTime * (speed + levelSpeed));
 		}
 	}
 

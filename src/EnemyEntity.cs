@@ -298,16 +298,15 @@ public class EnemyEntity : GameEntity
         if (GetComponent<BossEntity>() != null)
         {
             boss = true;
-            bool fade = false;
-            // This local hides the field of the same name. At this point the field is still false,
-            // so the flag is true only when villain mode is off. It picks which list of unlocked
-            // heroes the boss copies, and that list must not be empty or Random.Range returns 0
-            // and the index fails.
-            if (InVillainMode() == this.fade)
+            bool copyEvilHeroes = false;
+            // The field fade is still false at this point, so the flag is true only when villain
+            // mode is off. It picks which list of unlocked heroes the boss copies, and that list
+            // must not be empty or Random.Range returns 0 and the index fails.
+            if (InVillainMode() == fade)
             {
-                fade = true;
+                copyEvilHeroes = true;
             }
-            List<PlayerEntity> listOfHeroes = GetEntityManager().GetListOfUnlockedHeroes(fade);
+            List<PlayerEntity> listOfHeroes = GetEntityManager().GetListOfUnlockedHeroes(copyEvilHeroes);
             PlayerEntity heroToMimic = listOfHeroes[UnityEngine.Random.Range(0, listOfHeroes.Count)];
             entityName = heroToMimic.entityName;
             GetSkeleton().SwapSkeleton(heroToMimic.GetSkeleton());

@@ -163,28 +163,28 @@ public class EntityManager : GameClass {
 	/// differ if that method adds more conditions.
 	/// </summary>
 	public double GetTotalDPSWithoutPurchase(bool evil){
-		PlayerEntity[] activePlayers = goodPlayers;
+		PlayerEntity[] sidePlayers = goodPlayers;
 		if(evil)
-			activePlayers = evilPlayers;
+			sidePlayers = evilPlayers;
 
 		double totalDPS = 0;
-		for(int i = 0 ; i <  activePlayers.Length ; i++){
-			if(activePlayers[i].purchased && activePlayers[i].IsUnlocked()){
-				totalDPS += activePlayers[i].GetDPS();
+		for(int i = 0 ; i <  sidePlayers.Length ; i++){
+			if(sidePlayers[i].purchased && sidePlayers[i].IsUnlocked()){
+				totalDPS += sidePlayers[i].GetDPS();
 			}
 		}
 		return totalDPS;
 	}
 
 	public double GetTotalDPS(bool evil){
-		PlayerEntity[] activePlayers = goodPlayers;
+		PlayerEntity[] sidePlayers = goodPlayers;
 		if(evil)
-			activePlayers = evilPlayers;
+			sidePlayers = evilPlayers;
 
 		double totalDPS = 0;
-		for(int i = 0 ; i < activePlayers.Length ; i++){
-			if(activePlayers[i].IsPlayerPurchased() && activePlayers[i].IsUnlocked()){
-				totalDPS += activePlayers[i].GetDPS();
+		for(int i = 0 ; i < sidePlayers.Length ; i++){
+			if(sidePlayers[i].IsPlayerPurchased() && sidePlayers[i].IsUnlocked()){
+				totalDPS += sidePlayers[i].GetDPS();
 			}
 		}
 		return totalDPS;
@@ -348,23 +348,23 @@ public class EntityManager : GameClass {
 	}
 
 	void CreateSide(ref List<PlayerEntity> list , bool evil){
-		PlayerEntity[] activePlayers = goodPlayers;
+		PlayerEntity[] sidePlayers = goodPlayers;
 		float xModifier = -0.4f;
 		float startValue = 0;
 		if(evil){
-			xModifier = 0.4f;;
+			xModifier = 0.4f;
 			startValue = 4;
-			activePlayers = evilPlayers;
+			sidePlayers = evilPlayers;
 		}
 		int heroNumber = 0;
-		for(int i = 0 ; i < activePlayers.Length ; i++){
-			if(activePlayers[i].IsUnlocked()){
+		for(int i = 0 ; i < sidePlayers.Length ; i++){
+			if(sidePlayers[i].IsUnlocked()){
 				// Rows cycle through y = 0, -1, -2 while x steps 0.4 per hero. The evil team
 				// starts at x = 4 and steps right, so the fifth evil hero sits at (5.6, -1).
-				float modifier = (heroNumber % 3) * -1;
-				Vector3 newPosition = new Vector3(startValue + xModifier * heroNumber , modifier , 0);
-				Transform newEnemy = (Transform)Instantiate(activePlayers[i].transform , newPosition, Quaternion.identity);
-				PlayerEntity entity = newEnemy.GetComponent<PlayerEntity>();
+				float rowY = (heroNumber % 3) * -1;
+				Vector3 newPosition = new Vector3(startValue + xModifier * heroNumber , rowY , 0);
+				Transform newPlayer = (Transform)Instantiate(sidePlayers[i].transform , newPosition, Quaternion.identity);
+				PlayerEntity entity = newPlayer.GetComponent<PlayerEntity>();
 				entity.InitializeForBattle(heroNumber);
 				list.Add(entity);
 				heroNumber++;
@@ -373,21 +373,21 @@ public class EntityManager : GameClass {
 	}
 
 	public List<PlayerEntity> GetListOfUnlockedHeroes(bool evil){
-		PlayerEntity[] activePlayers = goodPlayers;
+		PlayerEntity[] sidePlayers = goodPlayers;
 
 		if(evil)
-			activePlayers = evilPlayers;
+			sidePlayers = evilPlayers;
 
 		List<PlayerEntity> list = new List<PlayerEntity>();
 
 		// Starts at 1, so the first (primary) character is never listed. The two named IDs are
 		// always listed, even when locked.
-		for(int i = 1 ; i < activePlayers.Length ; i++){
-			if(activePlayers[i].entityID == EntityID.EvilCyclops || activePlayers[i].entityID == EntityID.GoodAdventurer){
-				list.Add(activePlayers[i]);
+		for(int i = 1 ; i < sidePlayers.Length ; i++){
+			if(sidePlayers[i].entityID == EntityID.EvilCyclops || sidePlayers[i].entityID == EntityID.GoodAdventurer){
+				list.Add(sidePlayers[i]);
 			}
-			else if(activePlayers[i].IsUnlocked()){
-				list.Add(activePlayers[i]);
+			else if(sidePlayers[i].IsUnlocked()){
+				list.Add(sidePlayers[i]);
 			}
 		}
 		return list;
@@ -440,22 +440,22 @@ public class EntityManager : GameClass {
 	}
 
 	public void CreatePlayerEntities(){
-		PlayerEntity[] activePlayers = goodPlayers;
+		PlayerEntity[] sidePlayers = goodPlayers;
 		if(InVillainMode())
-			activePlayers = evilPlayers;
+			sidePlayers = evilPlayers;
 		int heroNumber = 0;
-		for(int i = 0 ; i < activePlayers.Length ; i++){
-			if(activePlayers[i].IsPlayerPurchased()){
-				float modifier = (heroNumber % 3) * -1;
-				Vector3 newPosition = new Vector3(-0.4f * heroNumber , modifier , 0);
+		for(int i = 0 ; i < sidePlayers.Length ; i++){
+			if(sidePlayers[i].IsPlayerPurchased()){
+				float rowY = (heroNumber % 3) * -1;
+				Vector3 newPosition = new Vector3(-0.4f * heroNumber , rowY , 0);
 				if(InVillainMode()){
-					newPosition = new Vector3(0.4f * heroNumber , modifier , 0);
+					newPosition = new Vector3(0.4f * heroNumber , rowY , 0);
 				}
-				Transform newEnemy = (Transform)Instantiate(activePlayers[i].transform , newPosition, Quaternion.identity);
-				PlayerEntity entity = newEnemy.GetComponent<PlayerEntity>();
+				Transform newPlayer = (Transform)Instantiate(sidePlayers[i].transform , newPosition, Quaternion.identity);
+				PlayerEntity entity = newPlayer.GetComponent<PlayerEntity>();
 				// Initialize takes a 1-based order, so the heroes are numbered 1, 2, 3 and so on.
 				entity.Initialize(heroNumber + 1);
-				this.activePlayers.Add(entity);
+				activePlayers.Add(entity);
 				heroNumber++;
 			}
 		}
@@ -669,15 +669,15 @@ public class EntityManager : GameClass {
 	public void CreateRandomGroup () {
 		// Range with ints excludes the upper bound, so this gives 1 to 3 enemies placed at x = 5,
 		// 6 and 7, or the mirrored positions.
-		int type = UnityEngine.Random.Range(1,4);
+		int groupSize = UnityEngine.Random.Range(1,4);
 		int mod = 1;
 		if(InVillainMode())
 			mod = -1;
-		if(type > 0)
+		if(groupSize > 0)
 			AddEnemy(new Vector3(5*mod , 0 , 0) , false , 0);
-		if(type > 1)
+		if(groupSize > 1)
 			AddEnemy(new Vector3(6*mod , 0 , 0) , false , 0);
-		if(type > 2)
+		if(groupSize > 2)
 			AddEnemy(new Vector3(7*mod , 0 , 0) , false , 0);
 	}
 
@@ -719,13 +719,13 @@ public class EntityManager : GameClass {
 	}
 
 	public int GetAcitveHeroNumber(){
-		int num = 0;
+		int unlockedCount = 0;
 		for(int i = 0 ; i < activePlayers.Count ; i++){
 			if(activePlayers[i].IsUnlocked()){
-				num++;
+				unlockedCount++;
 			}
 		}
-		return num;
+		return unlockedCount;
 	}
 
 	public void SaveEnemyPosition(int enemyNo , float xPosition){

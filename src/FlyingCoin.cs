@@ -52,11 +52,11 @@ public class FlyingCoin : GameClass
 	// Update is called once per frame
 	void LateUpdate () 
 	{
-		float totalSpeed = 0f;
+		float levelSpeed = 0f;
 
 		if (GetLevelManager().IsMoving() )
 		{
-			totalSpeed = GetLevelManager().GetMoveSpeed();
+			levelSpeed = GetLevelManager().GetMoveSpeed();
 		}
 
 		// The range check runs both before and after moving so a coin already out of bounds is
@@ -66,7 +66,7 @@ public class FlyingCoin : GameClass
 
 		// Coins drift left at their own speed plus the level scroll speed while the level is
 		// moving.
-		transform.Translate(Vector3.left * Time.deltaTime * (speed+totalSpeed) );
+		transform.Translate(Vector3.left * Time.deltaTime * (speed+levelSpeed) );
 
 		if ( transform.position.x < -25 )
 			Destroy(gameObject);

@@ -50,7 +50,7 @@ public class LevelManager : GameClass {
 	/// <summary>
 	/// Orders locations by their unlock distance, nearest first, for the walk in GetNextLocation.
 	/// </summary>
-	private int SortByScore(Location p1, Location p2)
+	private int SortByDistance(Location p1, Location p2)
 	{
 		return p1.GetLocationDistance().CompareTo(p2.GetLocationDistance());
 	}
@@ -649,21 +649,21 @@ public class LevelManager : GameClass {
 
 	public void RefreshLocationList()
 	{
-		Location[] boolean = goodLocations;
+		Location[] locations = goodLocations;
 
 		if (InVillainMode())
 		{
-			boolean = evilLocations;
+			locations = evilLocations;
 		}
 
 		newLocationsList.Clear();
 
-		for (int i = 0; i < boolean.Length; i++)
+		for (int i = 0; i < locations.Length; i++)
 		{
-			newLocationsList.Add(boolean[i]);
+			newLocationsList.Add(locations[i]);
 		}
 		
-		newLocationsList.Sort(SortByScore);
+		newLocationsList.Sort(SortByDistance);
 	}
 
 	private void UpdateLocation()

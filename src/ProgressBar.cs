@@ -6,10 +6,10 @@ public class ProgressBar : GameClass {
 	public float barlength;
 
 	public void UpdateProgressBar (double currentProgress, double maxProgress) {
-		progressBar.sizeDelta = new Vector2 (GetProgressPercentage (currentProgress, maxProgress), progressBar.sizeDelta.y);
+		progressBar.sizeDelta = new Vector2 (GetBarWidth (currentProgress, maxProgress), progressBar.sizeDelta.y);
 	}
 
-	private float GetProgressPercentage (double currentProgress, double maxProgress) {
+	private float GetBarWidth (double currentProgress, double maxProgress) {
 		// The ratio is capped at 1, so extra progress never draws past barlength. maxProgress of 0
 		// makes a division by zero.
 		if ((currentProgress / maxProgress) >= 1.0f) {

@@ -15,39 +15,39 @@ public class TravelButton : GameClass
     public Button locationButton;
     public Expandable expandable;
 
-    Location activeLocation;
+    Location location;
 
     /// <summary>
     /// Does nothing until UpdateTravelButton has found the location for this button.
     /// </summary>
     public void Travel()
     {
-        if (activeLocation != null)
+        if (location != null)
         {
-            activeLocation.PressLocation();
-            GetLevelManager().Travel(activeLocation);
+            location.PressLocation();
+            GetLevelManager().Travel(location);
             UpdateTravelButton();
         }
     }
 
     public void UpdateTravelButton()
     {
-        activeLocation = GetLevelManager().FindLocationById(locationID);
-        if (activeLocation != null)
+        location = GetLevelManager().FindLocationById(locationID);
+        if (location != null)
         {
             bool isActiveLocation = false;
             // Reads the level manager's active location, which must be set before this button
             // refreshes.
-            if (activeLocation.locationID == GetLevelManager().activeLocation.locationID)
+            if (location.locationID == GetLevelManager().activeLocation.locationID)
             {
                 isActiveLocation = true;
             }
 
-            locationName.text = activeLocation.locationName;
+            locationName.text = location.locationName;
 
-            if (activeLocation.IsLocationUnlocked())
+            if (location.IsLocationUnlocked())
             {
-                if (activeLocation.IsLocationPressed())
+                if (location.IsLocationPressed())
                 {
                     expandable.StopConstantExpand();
                 }
