@@ -490,17 +490,17 @@ public class CoreUI : UIMaster
     /// A cooldown of zero or less enables the button and clears the label. Any positive value
     /// disables it and shows the time left.
     /// </summary>
-    void SetSpellTime(Text spellToSet, int spellTime, Button spellButton)
+    void SetSpellTime(Text cooldownText, int spellTime, Button spellButton)
     {
         if (spellTime <= 0)
         {
             spellButton.interactable = true;
-            spellToSet.text = string.Empty;
+            cooldownText.text = string.Empty;
         }
         else
         {
             spellButton.interactable = false;
-            spellToSet.text = GetGameManager().ConvertIntToTime(spellTime, 20);
+            cooldownText.text = GetGameManager().ConvertIntToTime(spellTime, 20);
         }
     }
 

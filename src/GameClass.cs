@@ -172,12 +172,12 @@ public class GameClass : MonoBehaviour {
 	/// </summary>
 	public double GetModifier(int numberToCheck, float newModifier)
 	{
-		double modifyResearchValue = 1d;
+		double modifier = 1d;
 		for ( int i = 1; i < numberToCheck; i++ )
 		{
-			modifyResearchValue *= newModifier;
+			modifier *= newModifier;
 		}
-		return modifyResearchValue;
+		return modifier;
 	}
 
 	string GetDecimalPoints(int number)

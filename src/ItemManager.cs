@@ -19,8 +19,8 @@ public class ItemManager : GameClass {
 	/// writes 0.
 	/// </summary>
 	public bool ItemOfTheDayBought(bool potion){
-		string check = GetItemOfTheDayName (potion);
-		if(GetSaveManager().GetSaveData(check)!=0){
+		string key = GetItemOfTheDayName (potion);
+		if(GetSaveManager().GetSaveData(key)!=0){
 			return true;
 		}else{
 			return false;
@@ -64,19 +64,19 @@ public class ItemManager : GameClass {
 	}
 
 	public double GetItemOfTheDayGoldCost(bool evil){
-		string check = "Good";
+		string side = "Good";
 		if(evil){
-			check = "Evil";
+			side = "Evil";
 		}
-		return GetSaveManager().GetSaveDataDouble("ItemOfTheDayGoldCost"+check);
+		return GetSaveManager().GetSaveDataDouble("ItemOfTheDayGoldCost"+side);
 	}
 
 	public void SetItemOfTheDayGoldCost(bool evil){
-		string check = "Good";
+		string side = "Good";
 		if(evil){
-			check = "Evil";
+			side = "Evil";
 		}
-		GetSaveManager().SaveDataDouble("ItemOfTheDayGoldCost"+check,GetGameManager().CalculateItemOfTheDayPrice(evil));
+		GetSaveManager().SaveDataDouble("ItemOfTheDayGoldCost"+side,GetGameManager().CalculateItemOfTheDayPrice(evil));
 	}
 
 	/// <summary>
@@ -172,7 +172,7 @@ public class ItemManager : GameClass {
 	/// </summary>
 	public Item FindARandomItem(Item[] itemsToCheck){
 		int totalSum = 0;
-		int check = 0;
+		int runningWeight = 0;
 		int rng = 0;
 		
 		for (int k=0;k<itemsToCheck.Length;k++) {
@@ -180,13 +180,13 @@ public class ItemManager : GameClass {
 		}
 		
 		// The int overload of Random.Range excludes the max, so rng runs from 0 to totalSum-1 and
-		// the strict check>rng below always matches within the loop.
+		// the strict runningWeight>rng below always matches within the loop.
 		rng = UnityEngine.Random.Range(0, totalSum);
 		
 		for (int l=0;l<itemsToCheck.Length;l++) {
-			check+=GetRarityValue(itemsToCheck[l].GetItemRarity());
+			runningWeight+=GetRarityValue(itemsToCheck[l].GetItemRarity());
 			
-			if(check>rng){
+			if(runningWeight>rng){
 				return itemsToCheck[l];
 			}
 		}

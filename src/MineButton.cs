@@ -64,12 +64,12 @@ public class MineButton : GameClass
         {
             // Description text only. The shown interval halves from 24h to 12h once
             // EvilPitsMineSpeed is unlocked. The size tag renders the "h" smaller.
-            string checkString = "24<size=25>h</size>";
+            string interval = "24<size=25>h</size>";
             if (GetResearchManager().FindResearchByID(ResearchID.EvilPitsMineSpeed).IsUnlocked())
             {
-                checkString = "12<size=25>h</size>";
+                interval = "12<size=25>h</size>";
             }
-            mineDesc.text= "Gain a gem shipment every " + checkString + ".";
+            mineDesc.text= "Gain a gem shipment every " + interval + ".";
             // The button is enabled at zero or below, so it can be collected.
             if (GetResearchManager().GetGemMineTime() <= 0)
             {
@@ -83,13 +83,13 @@ public class MineButton : GameClass
         }
         else
         {
-            string checkString = "12<size=25>h</size>";
+            string interval = "12<size=25>h</size>";
             // The gold mine checks the same research as the gem mine, halving from 12h to 6h.
             if (GetResearchManager().FindResearchByID(ResearchID.EvilPitsMineSpeed).IsUnlocked())
             {
-                checkString = "6<size=25>h</size>";
+                interval = "6<size=25>h</size>";
             }
-            mineDesc.text = "Gain a gold shipment every " + checkString + ".";
+            mineDesc.text = "Gain a gold shipment every " + interval + ".";
             if (GetResearchManager().GetGoldMineTime() <= 0)
             {
                 mineButton.interactable = true;

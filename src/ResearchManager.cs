@@ -303,8 +303,8 @@ public class ResearchManager : GameClass {
             double newDamage = GetEntityManager().GetTotalDPS(false) * 1.5;
             newDamage *= 1.0f + (GetLevelManager().GetBonus(BonusID.BonusArmyDamage) / 100.0f);
 
-            Transform newArrow = Instantiate(potion.transform, new Vector3(-10.0f + Random.Range(0, 2.0f), 1.0f + Random.Range(0, 1.0f), 0), Quaternion.identity);
-            newArrow.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0), newDamage);
+            Transform newPotion = Instantiate(potion.transform, new Vector3(-10.0f + Random.Range(0, 2.0f), 1.0f + Random.Range(0, 1.0f), 0), Quaternion.identity);
+            newPotion.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0), newDamage);
         }
 
         StartCoroutine(PotionIEnumerator());
@@ -321,8 +321,8 @@ public class ResearchManager : GameClass {
             double newDamage = GetEntityManager().GetTotalDPS(false) * 10.0f;
             newDamage *= 1.0f + (GetLevelManager().GetBonus(BonusID.BonusArmyDamage) / 100.0f);
 
-            Transform newArrow = Instantiate(rocks.transform, new Vector3(-10.0f + Random.Range(0, 2.0f), 1.0f + Random.Range(0, 1.0f), 0), Quaternion.identity);
-            newArrow.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0), newDamage);
+            Transform newRock = Instantiate(rocks.transform, new Vector3(-10.0f + Random.Range(0, 2.0f), 1.0f + Random.Range(0, 1.0f), 0), Quaternion.identity);
+            newRock.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0), newDamage);
         }
 
         StartCoroutine(CatapultIEnumerator());

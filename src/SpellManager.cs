@@ -16,7 +16,7 @@ public class SpellManager : GameClass
     public Vector3 cloudDestination;
 
     private bool spellAutoTap;
-    private bool spellCrit;
+    private bool spellSoulBlast;
     private bool spellGiant;
     private bool spellFireBall;
     private bool spellFrost;
@@ -47,7 +47,7 @@ public class SpellManager : GameClass
                 spellAutoTap = state;
                 break;
             case ResearchID.EvilSpellSoulBlast:
-                spellCrit = state;
+                spellSoulBlast = state;
                 break;
             case ResearchID.EvilSpellGiant:
                 spellGiant = state;
@@ -71,7 +71,7 @@ public class SpellManager : GameClass
             case ResearchID.EvilSpellAutoTap:
                 return spellAutoTap;
             case ResearchID.EvilSpellSoulBlast:
-                return spellCrit;
+                return spellSoulBlast;
             case ResearchID.EvilSpellGiant:
                 return spellGiant;
             case ResearchID.GoodSpellFireBall:
@@ -276,10 +276,10 @@ public class SpellManager : GameClass
 
     public void FireSoulSpell(double damage)
     {
-        Transform newFireBall = (Transform)Instantiate(soul.transform, new Vector3(8 + Random.Range(0.0f, 2.0f), 1 + Random.Range(0.0f, 1.0f), 0.0f), Quaternion.identity);
+        Transform newSoul = (Transform)Instantiate(soul.transform, new Vector3(8 + Random.Range(0.0f, 2.0f), 1 + Random.Range(0.0f, 1.0f), 0.0f), Quaternion.identity);
         // Aims at the first active enemy, so this needs at least one active enemy when each soul
         // is fired.
-        newFireBall.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0.0f), damage);
+        newSoul.GetComponent<Projectile>().Initialize(GetEntityManager().GetFirstActiveEnemy().transform.position + new Vector3(Random.Range(-0.0f, -0.2f), -0.1f, 0.0f), damage);
     }
 
     public void StartGiant(Research spellToActivate)
@@ -310,22 +310,22 @@ public class SpellManager : GameClass
     /// Taps effect-value times per second for ten seconds; e.g. a value of 4 waits 0.25 s between
     /// taps, four taps per round, forty in all.
     /// </summary>
-    IEnumerator AutoTapIEnumerator(float length)
+    IEnumerator AutoTapIEnumerator(float tapsPerSecond)
     {
-        int loopTaps = 0;
-        while (loopTaps < 10)
+        int round = 0;
+        while (round < 10)
         {
-            float tapTotal = 0.0f;
-            while (tapTotal < 1.0f)
+            float roundTime = 0.0f;
+            while (roundTime < 1.0f)
             {
-                float amount = 1.0f / length;
+                float tapInterval = 1.0f / tapsPerSecond;
 
-                yield return new WaitForSeconds(amount);
-                tapTotal += amount;
+                yield return new WaitForSeconds(tapInterval);
+                roundTime += tapInterval;
                 GetEntityManager().MainPlayerTap();
             }
 
-            loopTaps++;
+            round++;
         }
 
         // The emitters stay on half a second after the spell is marked stopped so the last taps
@@ -366,9 +366,9 @@ public class SpellManager : GameClass
 
     public void FireThunderBolt(Research spellToActivate)
     {
-        Transform newFireBall = (Transform)Instantiate(thunderBolt.transform, new Vector3(Random.Range(0.5f, 1.5f), 1.8f, 0.0f), Quaternion.identity);
+        Transform newBolt = (Transform)Instantiate(thunderBolt.transform, new Vector3(Random.Range(0.5f, 1.5f), 1.8f, 0.0f), Quaternion.identity);
         // Every bolt deals twice total DPS, whatever the spell's effect value.
-        newFireBall.GetComponent<Projectile>().Initialize(new Vector3(1 + Random.Range(-0.0f, -0.2f), -0.1f, 0.0f), GetEntityManager().GetTotalDPS(InVillainMode()) * 2.0f);
+        newBolt.GetComponent<Projectile>().Initialize(new Vector3(1 + Random.Range(-0.0f, -0.2f), -0.1f, 0.0f), GetEntityManager().GetTotalDPS(InVillainMode()) * 2.0f);
     }
 
     public void FireFireBallSpell(double newDamage)
