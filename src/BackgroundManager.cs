@@ -56,7 +56,7 @@ public class BackgroundManager : GameClass
 			AddInitialScenery();
 		}
 		else
-			InitilaizeSpecificLocationBackgrounds();
+			InitializeSpecificLocationBackgrounds();
 
 
 
@@ -115,7 +115,7 @@ public class BackgroundManager : GameClass
 		}
 	}
 
-	void InitilaizeSpecificLocationBackgrounds()
+	void InitializeSpecificLocationBackgrounds()
 	{
 		AddSpecificBackground(GetLocation().locationBackground, new Vector3(-5,-0.5f,0));
 
@@ -210,18 +210,18 @@ public class BackgroundManager : GameClass
 
 		// This sets the distance gap to the next tree: mode 0 uses 1-6, mode 1 uses 1-2, and mode
 		// 2 uses 6-20.
-		float lowerTreeChance = 1;
-		float higherTreeChance = 6;
+		float minTreeGap = 1;
+		float maxTreeGap = 6;
 		if(forestMode == 1)
 		{
-			lowerTreeChance = 1;
-			higherTreeChance = 2;
+			minTreeGap = 1;
+			maxTreeGap = 2;
 		}
 		else
 		if(forestMode == 2)
 		{
-			lowerTreeChance = 6;
-			higherTreeChance = 20;
+			minTreeGap = 6;
+			maxTreeGap = 20;
 		}
 
 
@@ -241,7 +241,7 @@ public class BackgroundManager : GameClass
 			cloudToAdd = evilClouds[Random.Range(0,evilClouds.Length)];
 		}
 
-		AddTree(lowerTreeChance, higherTreeChance, startPosition);
+		AddTree(minTreeGap, maxTreeGap, startPosition);
 		
 
 
@@ -271,7 +271,7 @@ public class BackgroundManager : GameClass
 		
 	}
 
-	public void AddTree(float lowerTreeChance, float higherTreeChance, float xPosition)
+	public void AddTree(float minTreeGap, float maxTreeGap, float xPosition)
 	{
 		Transform treeToAdd = goodTree;
 
@@ -281,9 +281,9 @@ public class BackgroundManager : GameClass
 		Transform newTree = null;
 
 		if(InVillainMode())	
-			newTree = AddScenery(ref evilNextTree, Random.Range(lowerTreeChance, higherTreeChance),treeToAdd.transform, new Vector3(xPosition,0, 0));
+			newTree = AddScenery(ref evilNextTree, Random.Range(minTreeGap, maxTreeGap),treeToAdd.transform, new Vector3(xPosition,0, 0));
 		else
-			newTree = AddScenery(ref goodNextTree, Random.Range(lowerTreeChance, higherTreeChance),treeToAdd.transform, new Vector3(xPosition,0, 0));
+			newTree = AddScenery(ref goodNextTree, Random.Range(minTreeGap, maxTreeGap),treeToAdd.transform, new Vector3(xPosition,0, 0));
 
 		if(newTree != null)
 		{
@@ -326,14 +326,14 @@ public class BackgroundManager : GameClass
 	/// An object spawns only once the distance reaches target, and then target is pushed out by the
 	/// gap. For example, distance 100 with a gap of 12 puts the next spawn at 112.
 	/// </summary>
-	Transform AddScenery(ref double target, double additionalTimeForNext,Transform objectToAdd, Vector3 newPosition)
+	Transform AddScenery(ref double target, double gap,Transform objectToAdd, Vector3 newPosition)
 	{
 		Transform createdObject = null;
 
 		if(GetGameManager().GetDistance() >= target)
 		{
 			createdObject =  (Transform) Instantiate(objectToAdd, newPosition, Quaternion.identity);
-			target = GetGameManager().GetDistance() + additionalTimeForNext;
+			target = GetGameManager().GetDistance() + gap;
 		}
 
 		return createdObject;
@@ -358,16 +358,16 @@ public class BackgroundManager : GameClass
 
 	public void AddSpecificBackground(Background backgroundToAdd, Vector3 newPosition)
 	{
-		Transform newBackground = (Transform)Instantiate(backgroundToAdd.transform, newPosition, Quaternion.identity);
+		Transform backgroundTransform = (Transform)Instantiate(backgroundToAdd.transform, newPosition, Quaternion.identity);
 		
-		Background newBackgound = newBackground.GetComponent<Background>();
+		Background newBackground = backgroundTransform.GetComponent<Background>();
 
 		if(frozen)
-			newBackgound.ShowFrozenBackground();
+			newBackground.ShowFrozenBackground();
 		else
-			newBackgound.HideFrozenBackground();
+			newBackground.HideFrozenBackground();
 		
-		activeBackgrounds.Add(newBackgound);
+		activeBackgrounds.Add(newBackground);
 	}
 
 	public void RemoveBackground()

@@ -111,17 +111,17 @@ public class CactusTree : PixelAsset {
 
 	void DrawTrunk(bool left, int startHeight, int length, int height) {
 		if (left) {
-			DrawHorizonalTrunk (true, startHeight, length);
+			DrawHorizontalTrunk (true, startHeight, length);
 			DrawVerticalTrunk (offset - length - 1, height, startHeight, true);
 		} else {
-			DrawHorizonalTrunk (false, startHeight, length);
+			DrawHorizontalTrunk (false, startHeight, length);
 			// For the right arm the upright part starts two pixels in from the end of the
 			// horizontal part, so the two overlap.
 			DrawVerticalTrunk (offset + length - 2 + treeWidth, height, startHeight, false);
 		}
 	}
 
-	void DrawHorizonalTrunk(bool left, int startHeight, int length) {
+	void DrawHorizontalTrunk(bool left, int startHeight, int length) {
 		for (int i = 0; i < 3; i++) {
 			Color col = trunk;
 			switch (i) {

@@ -64,14 +64,14 @@ public class CheatManager : MonoBehaviour {
 	/// </summary>
 	public int GetAcitveCheatNumber() {
 
-		int potentialTravelNumber = 0;
+		int cheatCount = 0;
 				
 		for (int i = 0; i < cheats.Length-1; i++)
 		{
-			potentialTravelNumber++;
+			cheatCount++;
 		}
 
-		return potentialTravelNumber;
+		return cheatCount;
 	}
 
 }

@@ -116,21 +116,21 @@ public class Research : GameClass
 		}
 		else
 		{
-			float mulitplier = 1f;
+			float multiplier = 1f;
             if (GetLevelManager().GetBonus(BonusID.BonusResearchHalve) > 0)
             {
-                mulitplier = 0.5f;
+                multiplier = 0.5f;
             }
 			
             // Before unlocking, the unlock time applies; after that, the time for going from the
             // current level to the next.
             if (!IsUnlocked())
 			{
-				return (int)(unlockResearchTime * mulitplier);
+				return (int)(unlockResearchTime * multiplier);
 			}
 			else
 			{
-				return (int)(researchTime[GetLevel()] * mulitplier);
+				return (int)(researchTime[GetLevel()] * multiplier);
 			}
 		}
 	}

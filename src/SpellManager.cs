@@ -341,14 +341,14 @@ public class SpellManager : GameClass
         cloud.gameObject.SetActive(true);
         cloudDestination = new Vector3(1.4f, 2.0f, 0.0f);
 
-        StartCoroutine(ThunderStomIEnumerator(spellToActivate));
+        StartCoroutine(ThunderStormIEnumerator(spellToActivate));
     }
 
     /// <summary>
     /// The cloud gets one second to drift in, then bolts fall every 0.2 s; one more second passes
     /// before it is sent off screen again.
     /// </summary>
-    IEnumerator ThunderStomIEnumerator(Research spellToActivate)
+    IEnumerator ThunderStormIEnumerator(Research spellToActivate)
     {
         int bolts = (int)spellToActivate.GetEffectValue(false);
         yield return new WaitForSeconds(1.0f);
