@@ -44,12 +44,12 @@ public class CactusTree : PixelAsset {
 
 	void DrawCactus() {
 		DrawMainBranch (treeHeight, treeWidth);
-		// Integer Random.Range excludes its upper bound, so order is 0, 1 or 2 arms.
-		int order = Random.Range (0, 3);
+		// Integer Random.Range excludes its upper bound, so there are 0, 1 or 2 arms.
+		int armCount = Random.Range (0, 3);
 		if (alwaysTwoBranches) {
-			order = 2;
+			armCount = 2;
 		}
-		switch (order) {
+		switch (armCount) {
 		case 1:
 			// With a single arm, a coin flip picks the left or right side.
 			AddTrunk (Random.Range (0, 2) == 1 ? true : false);

@@ -10,16 +10,16 @@ public class DamagedTree : PixelTree {
 	public override void DrawBranches () {
 		int start = 8;
 		int end = treeHeight - 1;
-		int length = Random.Range (8, 10);
-		int nextLength = Random.Range (8, 10);
+		int leftLength = Random.Range (8, 10);
+		int rightLength = Random.Range (8, 10);
 		int i = start + Random.Range (-1, 2);
 
 		int oneCount = 0;
 		int zeroCount = 0;
 		while (i <= end) {
 			// Both bounds are equal, so the length is passed through unchanged.
-			int curLength = Random.Range (length, length);
-			int nextNextLength = Random.Range (nextLength, nextLength);
+			int curLeftLength = Random.Range (leftLength, leftLength);
+			int curRightLength = Random.Range (rightLength, rightLength);
 			int ind = Random.Range (0, 2);
 
 			if (ind == 1) {
@@ -49,14 +49,14 @@ public class DamagedTree : PixelTree {
 			Vector2 pos;
 			if (ind == 1) {
 				pos = new Vector2 (offset - 1, i);
-				DrawBranch (pos, firstOrderBranchAngles [1], curLength, ind == 1 ? trunkColor : PixelToolPG.Shade (trunkColor, 0.2f), true, false);
+				DrawBranch (pos, firstOrderBranchAngles [1], curLeftLength, ind == 1 ? trunkColor : PixelToolPG.Shade (trunkColor, 0.2f), true, false);
 			} else {
 				pos = new Vector2 (offset + treeWidth, i);
-				DrawBranch (pos, firstOrderBranchAngles [4], nextNextLength, ind == 1 ? trunkColor : PixelToolPG.Shade (trunkColor, 0.2f), true, false);
+				DrawBranch (pos, firstOrderBranchAngles [4], curRightLength, ind == 1 ? trunkColor : PixelToolPG.Shade (trunkColor, 0.2f), true, false);
 			}
 
-			length = curLength - 1;
-			nextLength = nextNextLength - 1;
+			leftLength = curLeftLength - 1;
+			rightLength = curRightLength - 1;
 			// Branches are 2 or 3 rows apart.
 			i += Random.Range (2,4);
 		}

@@ -19,7 +19,7 @@ public class PineTree : PixelTree {
 		int start = 8;
 		int end = treeHeight - 3;
 
-		int length1 = Random.Range (8, 10);
+		int nextLength = Random.Range (8, 10);
 
 		int i = start + Random.Range (-1, 2);
 		// The first branch row is saved so needles and snow skip the bare trunk below it.
@@ -28,7 +28,7 @@ public class PineTree : PixelTree {
 		while (i <= end) {
 			Vector2 pos1 = Vector2.zero;
 			Vector2 pos2 = Vector2.zero;
-			int length = length1;
+			int length = nextLength;
 
 			pos1 = new Vector2 (offset - 1, i);
 			pos2 = new Vector2 (offset + treeWidth, i);
@@ -41,7 +41,7 @@ public class PineTree : PixelTree {
 			DrawBranch (pos2, firstOrderBranchAngles[4], length, PixelToolPG.Shade(trunkColor, 0.2f), true, false);
 
 			// Random.Range(0,3) is at most 2, so every branch pair is one shorter than the last.
-			length1 = Random.Range (0, 3) <= 2 ? length - 1 : length;
+			nextLength = Random.Range (0, 3) <= 2 ? length - 1 : length;
 		}
 	}
 

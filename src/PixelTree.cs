@@ -158,31 +158,31 @@ public abstract class PixelTree : PixelAsset {
 		leaves = CAPG.PlaceInWorld (new bool[texDimensions, texDimensions], leaves, posX, posY);
 		// This counts the occupied rows from the bottom, so the lower third is darker and the top
 		// uses the base leaf colour.
-		int curLeaf = 1;
+		int leafRow = 1;
 		for (int i = 0; i < texDimensions; i++) {
-			bool wasTrue = false;
+			bool rowHasLeaves = false;
 			for (int j = 0; j < texDimensions; j++) {
 				if (leaves [i, j]) {
 					Color curLeafColor;
 					// For a height of 6, rows 1 and 2 are shaded 0.2, row 3 is shaded 0.1, and the
 					// rest mix toward unshaded.
-					if (curLeaf <= (height / 3) / 2) {
+					if (leafRow <= (height / 3) / 2) {
 						curLeafColor = PixelToolPG.Shade (leafColor, 0.2f);
-					} else if (curLeaf > (height / 3) / 2 && curLeaf <= (height / 3)) {
+					} else if (leafRow > (height / 3) / 2 && leafRow <= (height / 3)) {
 						if (Random.Range (1, 11) <= 7) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.2f);
 						} else {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
 						}
-					} else if (curLeaf > (height / 3) && curLeaf <= (height / 2)) {
+					} else if (leafRow > (height / 3) && leafRow <= (height / 2)) {
 						curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
-					} else if (curLeaf > (height / 2) && curLeaf <= (height / 3) * 2) {
+					} else if (leafRow > (height / 2) && leafRow <= (height / 3) * 2) {
 						if (Random.Range (1, 11) <= 7) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0.1f);
 						} else {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0f);
 						}
-					} else if (curLeaf > (height / 3) * 2 && curLeaf <= (height / 6) * 5) {
+					} else if (leafRow > (height / 3) * 2 && leafRow <= (height / 6) * 5) {
 						if (Random.Range (1, 11) <= 9) {
 							curLeafColor = PixelToolPG.Shade (leafColor, 0f);
 						} else {
@@ -192,11 +192,11 @@ public abstract class PixelTree : PixelAsset {
 						curLeafColor = PixelToolPG.Shade (leafColor, 0f);
 					}
 					texture.SetPixel (j, i, curLeafColor);
-					wasTrue = true;
+					rowHasLeaves = true;
 				}
 			}
-			if (wasTrue) {
-				curLeaf++;
+			if (rowHasLeaves) {
+				leafRow++;
 			}
 
 		}
@@ -204,19 +204,19 @@ public abstract class PixelTree : PixelAsset {
 
 	//Used to draw a base for the tree
 	protected void DrawBase() {
-		int length1 = 3;
-		int length2 = 3;
+		int leftMax = 3;
+		int rightMax = 3;
 		for (int i = 0; i < 3; i++) {
-			int length = Random.Range (length1 - 1, length1 + 1);
-			for (int j = 0; j > length*-1; j--) {
+			int leftLength = Random.Range (leftMax - 1, leftMax + 1);
+			for (int j = 0; j > leftLength*-1; j--) {
 				texture.SetPixel (j + offset - 1, i, trunkColor);
 			}
-			int length3 = Random.Range (length2 - 1, length2 + 1);
-			for (int j = 0; j < length3; j++) {
+			int rightLength = Random.Range (rightMax - 1, rightMax + 1);
+			for (int j = 0; j < rightLength; j++) {
 				texture.SetPixel (j + offset + treeWidth, i, PixelToolPG.Shade (trunkColor, 0.2f));
 			}
-			length1 = length - 1;
-			length2 = length3 - 1;
+			leftMax = leftLength - 1;
+			rightMax = rightLength - 1;
 		}
 	}
 }

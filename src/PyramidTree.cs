@@ -9,27 +9,27 @@ public class PyramidTree : PixelTree {
 		// tiers.
 		int start = treeHeight / 3 + Random.Range (2, 5);
 		int maxLength = 8;
-		int minLength = 4;
-		int length1 = Random.Range (6, maxLength);
-		int length2 = Random.Range (6, maxLength);
+		int tierSpacing = 4;
+		int leftMax = Random.Range (6, maxLength);
+		int rightMax = Random.Range (6, maxLength);
 		for (int i = 0; i < 10; i++) {
 			// Each tier is the same length as the one below or one shorter, which narrows the tree
 			// toward the top.
-			int length = Random.Range (length1 - 1, length1 + 1);
-			int length3 = Random.Range (length2 - 1, length2 + 1);
+			int leftLength = Random.Range (leftMax - 1, leftMax + 1);
+			int rightLength = Random.Range (rightMax - 1, rightMax + 1);
 			float angle = 0;
 			Vector2 pos = Vector2.zero;
 
 			angle = firstOrderBranchAngles[Random.Range(0, 3)];
 			pos = new Vector2 (offset - 1, start);
-			DrawBranch (pos, angle, length,  trunkColor, true, false);
+			DrawBranch (pos, angle, leftLength,  trunkColor, true, false);
 
 			angle = firstOrderBranchAngles[Random.Range(3, 6)];
 			pos = new Vector2 (offset + treeWidth, start);
-			DrawBranch (pos, angle, length3,  PixelToolPG.Shade (trunkColor,0.2f), true, false);
-			start += minLength;
-			length1 = length - 1;
-			length2 = length3 -1;
+			DrawBranch (pos, angle, rightLength,  PixelToolPG.Shade (trunkColor,0.2f), true, false);
+			start += tierSpacing;
+			leftMax = leftLength - 1;
+			rightMax = rightLength -1;
 			// The loop stops once the next tier would be within 2 rows of the top.
 			if (start > treeHeight - 2) {
 				break;
