@@ -1,4 +1,4 @@
-// Jobs 6, 7, 8, 19 and 20 of the plan: quests, spells, gem powers, towers and perks, conversations
+// Quests, spells, gem powers, towers and perks, conversations
 // and the message line, each through the buttons that the README lists.
 using System.Collections.Generic;
 using System.Linq;
